@@ -15,8 +15,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
 
         public override uint EstimatedRollover
         {
-            // Electric endpoints roll over at 10,000,000, all others at 1,000,000.
-            get { return this.EndpointType == EndpointType.Electric ? 10000000u : 1000000u; }
+            get { return 1000000u; }
         }
 
         public bool Leak

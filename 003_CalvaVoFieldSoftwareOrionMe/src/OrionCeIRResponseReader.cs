@@ -1,4 +1,5 @@
 using System;
+using CalvaVo.FieldSoftware.Communications;
 
 namespace CalvaVo.FieldSoftware.OrionMe
 {

@@ -141,9 +141,9 @@ namespace CalvaVo.FieldSoftware.OrionMe
         {
             get
             {
-                // Relies on every dual type lying in one contiguous enum range from DualPulse to
+                // Relies on every dual type lying in one contiguous enum range from DualRTR to
                 // DualMagMeter.
-                return (EndpointType >= EndpointType.DualPulse) && (EndpointType <= EndpointType.DualMagMeter);
+                return (EndpointType >= EndpointType.DualRTR) && (EndpointType <= EndpointType.DualMagMeter);
             }
         }
         public bool IsMobileStatus

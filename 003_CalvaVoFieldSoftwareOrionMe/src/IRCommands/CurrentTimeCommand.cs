@@ -45,7 +45,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
             var requestStream = request.GetRequestStream();
             // Converts to seconds past the same epoch the Get path decodes, so a set followed by a
             // get round-trips.
-            requestStream.WriteLittleEndian(time.ConvertTimeToSecondsPastMEEpoch());
+            requestStream.WriteLittleEndian(METime.ConvertTimeToSecondsPastMEEpoch(time));
             var response = request.GetResponse();
             if (response.MessageType != SetCurrentTimeCommand)
             {

@@ -1,0 +1,7 @@
+namespace CalvaVo.FieldSoftware.Communications
+{
+    public interface IResponseReader
+    {
+        byte[] ReadResponse();
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+
+namespace CalvaVo.FieldSoftware.IocContainer
+{
+    /// <summary>
+    /// Chooses how the container builds a requested type; a later Use replaces an earlier one.
+    /// </summary>
+    public class ForExpression<T>
+    {
+        private readonly ConfigurationExpression configuration;
+
+        internal ForExpression(ConfigurationExpression configuration)
+        {
+            this.configuration = configuration;
+        }
+
+        /// <summary>
+        /// Builds the class through its constructor, resolving its parameters.
+        /// </summary>
+        public Registration Use<TConcrete>() where TConcrete : T
+        {
+            return Use(container => container.Build(typeof(TConcrete)));
+        }
+
+        public Registration Use<TConcrete>(TConcrete instance) where TConcrete : T
+        {
+            return Use(container => instance);
+        }
+
+        public Registration Use<TConcrete>(Func<TConcrete> factory) where TConcrete : T
+        {
+            return Use(container => factory());
+        }
+
+        public Registration Use<TConcrete>(Func<IContainer, TConcrete> factory) where TConcrete : T
+        {
+            return Use(container => factory(container));
+        }
+
+        private Registration Use(Func<Container, object> factory)
+        {
+            var registration = new Registration(factory);
+            configuration.Registrations[typeof(T)] = registration;
+            return registration;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CalvaVo.FieldSoftware.IocContainer
+{
+    public interface IContainer
+    {
+        T GetInstance<T>();
+    }
+}
