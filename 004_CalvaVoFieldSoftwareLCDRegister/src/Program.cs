@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
-using WinFormsIcManager = CalvaVo.FieldSoftware.WinForms.IcManager;
 using Messages = CalvaVo.FieldSoftware.Shell.Messages;
-using IocMessages = CalvaVo.FieldSoftware.IocContainer.Messages;
 using CalvaVo.FieldSoftware.IocContainer;
 using CalvaVo.FieldSoftware.Shell;
 using Shell = CalvaVo.FieldSoftware.Shell;

@@ -1,4 +1,3 @@
-using Entity = CalvaVo.FieldSoftware.ComponentModel;
 
 namespace CalvaVo.FieldSoftware.LCDRegister.Model
 {
@@ -84,7 +83,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
 		public bool Programmed
 		{
 			get { return this.programed; }
-			set { this.Set(ref this.programed, value, "Programed"); }
+			set { this.Set(ref this.programed, value, "Programmed"); }
 		}
 
 		public bool ReverseFlow

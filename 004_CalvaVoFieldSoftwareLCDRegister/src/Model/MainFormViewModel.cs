@@ -892,7 +892,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
             }
             set
             {
-                Set(ref productVersion, value, "Version");
+                Set(ref productVersion, value, "ProductVersion");
             }
         }
 

@@ -39,7 +39,7 @@ public class AlarmFormPresenter : BasePresenter
          configuration.Alarms = 0;
          var response = coms.SetAlarmConfiguration(configuration);
 
-         if (response == ProgramResponse.OK)
+         if (response == ProgramResponse.Success)
          {
             // Reads the configuration back from the register so both models show what the device
             // actually holds, not what was sent.
@@ -47,12 +47,12 @@ public class AlarmFormPresenter : BasePresenter
             parentModel.SetAlarmConfiguration(updatedConfiguration);
             model.Update(updatedConfiguration.Alarms);
          }
-         else if (response != ProgramResponse.OK)
+         else if (response != ProgramResponse.Success)
          {
             // Adding a message here makes AttemptAction ask the user whether to retry.
             errorMessages.Add(Resources.Programming_alarm_configuration_failed_Do_you_want_to_retry);
          }
-      });
+      }, null);
       model.ClearEnable = true;
    }
 

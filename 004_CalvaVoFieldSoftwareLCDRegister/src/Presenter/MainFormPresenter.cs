@@ -405,9 +405,9 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
                 var mi = coms.GetManufacturingInformation();
 
                 // A scaled 4-20 encoder also counts as a 4-20 device.
-                model.Show420Scaled = (mi.EncoderType == LCD420EncoderTypes.Encoder420Scaled);
+                model.Show420Scaled = (mi.EncoderType == LCD420EncoderTypes.LCDEncoderWith420Scaled);
 
-                model.Show420 = (mi.EncoderType == LCD420EncoderTypes.Dut420) || (model.Show420Scaled);
+                model.Show420 = (mi.EncoderType == LCD420EncoderTypes.LCDEncoderWith420) || (model.Show420Scaled);
 
                 WriteLog(mi.AppendToLog);
 

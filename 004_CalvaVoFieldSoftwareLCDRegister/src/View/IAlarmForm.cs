@@ -1,5 +1,4 @@
 using System;
-using CalvaVo.FieldSoftware.WinForms;
 using CalvaVo.FieldSoftware.View;
 
 namespace CalvaVo.FieldSoftware.LCDRegister.View

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using CalvaVo.FieldSoftware.View;
-using CalvaVo.FieldSoftware.LCDRegister.ViewModel;
 using System.Text;
 using CalvaVo.FieldSoftware.LCDEncoder;
 using CalvaVo.FieldSoftware.Shell;
@@ -112,6 +111,9 @@ namespace CalvaVo.FieldSoftware.LCDRegister.View
         dialsBinding.WriteValue();
       };
       cbDials.DataBindings.Add(dialsBinding);
+      var dampeningBinding = new Binding("SelectedValue", bsDataContext, "Dampening", true, DataSourceUpdateMode.OnPropertyChanged);
+      ddlDampening.SelectionChangeCommitted += (s, e) => dampeningBinding.WriteValue();
+      ddlDampening.DataBindings.Add(dampeningBinding);
 
       #endregion
 

@@ -19,25 +19,25 @@ namespace CalvaVo.FieldSoftware.IocContainer
         /// </summary>
         public Registration Use<TConcrete>() where TConcrete : T
         {
-            return Use(container => container.Build(typeof(TConcrete)));
+            return Register(container => container.Build(typeof(TConcrete)));
         }
 
         public Registration Use<TConcrete>(TConcrete instance) where TConcrete : T
         {
-            return Use(container => instance);
+            return Register(container => instance);
         }
 
         public Registration Use<TConcrete>(Func<TConcrete> factory) where TConcrete : T
         {
-            return Use(container => factory());
+            return Register(container => factory());
         }
 
         public Registration Use<TConcrete>(Func<IContainer, TConcrete> factory) where TConcrete : T
         {
-            return Use(container => factory(container));
+            return Register(container => factory(container));
         }
 
-        private Registration Use(Func<Container, object> factory)
+        private Registration Register(Func<Container, object> factory)
         {
             var registration = new Registration(factory);
             configuration.Registrations[typeof(T)] = registration;

@@ -1,0 +1,6 @@
+namespace CalvaVo.FieldSoftware.Features
+{
+    public interface ITrackerFactory
+    {
+    }
+}

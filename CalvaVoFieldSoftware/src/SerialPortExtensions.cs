@@ -1,0 +1,13 @@
+namespace System.IO.Ports
+{
+    public static class SerialPortExtensions
+    {
+        /// <summary>
+        /// The names of the serial ports of this computer.
+        /// </summary>
+        public static string[] GetSerialPortNames()
+        {
+            return SerialPort.GetPortNames();
+        }
+    }
+}

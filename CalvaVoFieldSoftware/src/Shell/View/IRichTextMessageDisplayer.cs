@@ -1,0 +1,6 @@
+namespace CalvaVo.FieldSoftware.Shell.View
+{
+    public interface IRichTextMessageDisplayer
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace CalvaVo.FieldSoftware.View
+{
+    public interface IView : ISynchronizer, IDisposable
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace CalvaVo.FieldSoftware.View
+{
+    public enum TextDialogButtons
+    {
+        Ok,
+        RetryCancel,
+        YesCancel
+    }
+}
