@@ -73,7 +73,6 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
 					using (var writer = XmlWriter.Create(fileStream, new XmlWriterSettings {Indent = true}))
 					{
 						xmlSerializer.Serialize(writer, this);
-						fileStream.Close();
 					}
 				}
 			}
