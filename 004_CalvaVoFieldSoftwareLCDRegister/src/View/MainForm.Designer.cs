@@ -307,7 +307,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.View
       this.gbOutputGroup.Controls.Add(this.lbl420Units);
       this.gbOutputGroup.Controls.Add(this.txtPulseWidth);
       this.gbOutputGroup.Controls.Add(this.lblPulseWidth);
-      this.gbOutputGroup.DataBindings.Add(new System.Windows.Forms.Binding("Enabled", this.bsDataContext, "Show420Scaled", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+      this.gbOutputGroup.DataBindings.Add(new System.Windows.Forms.Binding("Enabled", this.bsDataContext, "Show420Scaled", true, System.Windows.Forms.DataSourceUpdateMode.Never));
       resources.ApplyResources(this.gbOutputGroup, "gbOutputGroup");
       this.gbOutputGroup.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(109)))), ((int)(((byte)(202)))));
       this.gbOutputGroup.Name = "gbOutputGroup";
@@ -374,7 +374,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.View
       this.gb420mA.Controls.Add(this.txt20mASetting);
       this.gb420mA.Controls.Add(this.ddlDampening);
       this.gb420mA.Controls.Add(this.lblDampeningFactor);
-      this.gb420mA.DataBindings.Add(new System.Windows.Forms.Binding("Enabled", this.bsDataContext, "Show420", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+      this.gb420mA.DataBindings.Add(new System.Windows.Forms.Binding("Enabled", this.bsDataContext, "Show420", true, System.Windows.Forms.DataSourceUpdateMode.Never));
       resources.ApplyResources(this.gb420mA, "gb420mA");
       this.gb420mA.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(109)))), ((int)(((byte)(202)))));
       this.gb420mA.Name = "gb420mA";
@@ -419,7 +419,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.View
       this.gbUnscaled.Controls.Add(this.lblUnscaledOutputQuantity);
       this.gbUnscaled.Controls.Add(this.lblUnscaledPerUnitOfMeasure);
       this.gbUnscaled.Controls.Add(this.lbl420UnitsUnscaled);
-      this.gbUnscaled.DataBindings.Add(new System.Windows.Forms.Binding("Enabled", this.bsDataContext, "Show420Scaled", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+      this.gbUnscaled.DataBindings.Add(new System.Windows.Forms.Binding("Enabled", this.bsDataContext, "Show420Scaled", true, System.Windows.Forms.DataSourceUpdateMode.Never));
       resources.ApplyResources(this.gbUnscaled, "gbUnscaled");
       this.gbUnscaled.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(109)))), ((int)(((byte)(202)))));
       this.gbUnscaled.Name = "gbUnscaled";
