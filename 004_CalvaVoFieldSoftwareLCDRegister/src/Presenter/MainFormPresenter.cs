@@ -203,6 +203,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
                     // keeps the value that was erased. readingData is null if no read has happened
                     // yet.
                     WriteLog(readingData.AppendToLog);
+                    readingData = reading;
                     SetReading();
                     WriteLog(tw => { tw.WriteLine(string.Format("Reading Cleared. (SN: {0})", model.SerialNumber)); });
                 }, null);
@@ -248,6 +249,8 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
                     view.RateUnitDataSource = new List<UnitOfMeasure>();
                     model.RateUnit = null;
                     model.Unit = null;
+                    // Without a model there is no 20 mA range to hold the set point to.
+                    model.SetPointFriendly = null;
                 }
             }
             else if (string.Equals(e.PropertyName, "RateUnit"))
@@ -285,10 +288,9 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
                     // otherwise fall back to the first allowed entry. First() throws if
                     // DetermineBillingUnits returns an empty list.
                     model.BillingUnits = !billingUnitsDataSource.Any(item => item.Value == selectedBillingUnit) ? billingUnitsDataSource.First().Value : selectedBillingUnit;
+                    model.KFactor = model.CalculateKFactor();
                 }
 
-                // The K factor is recalculated even when the unit became null.
-                model.KFactor = model.CalculateKFactor();
                 SetReading();
             }
             else if (string.Equals(e.PropertyName, "BillingUnits") || string.Equals(e.PropertyName, "Dials"))
@@ -331,7 +333,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
                 errors.Add("The pulse width cannot be less than 25ms or greater than 400ms.");
             }
 
-            if (!model.ScaledOutputParametersValid && model.Show420Scaled)
+            if (model.Show420Scaled && !model.ScaledOutputParametersValid)
             {
                 errors.Add("With the current pulse width of " + model.PulseWidth +
                            "ms the number of pulses needs to be less than or equal to " +
