@@ -226,12 +226,11 @@ namespace CalvaVo.FieldSoftware.OrionMe
 
 			Reads = new List<OrionProfileRead>();
 
-			OrionProfileRead read = new OrionProfileRead();
 			// Expects 8 bytes for the first entry plus 3 bytes for each of the other 23, which is
 			// 77 bytes in total.
 			for (var i = 0; i < 24; i++)
 			{
-
+				OrionProfileRead read = new OrionProfileRead();
 				uint statusMask;
 				if (i == 0)
 				{

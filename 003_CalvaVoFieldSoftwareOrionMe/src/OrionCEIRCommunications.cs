@@ -468,7 +468,8 @@ namespace CalvaVo.FieldSoftware.OrionMe
                         {
                             currentRead = this.GetProfileStartingReadInFrame(result);
                             frame.StartReadingnumber = currentRead;
-                            frame.Reads.Concat(this.ParseCeProfileFrame(result, interval, readingStart, rollOver));
+                            frame.Reads = frame.Reads.Concat(this.ParseCeProfileFrame(result, interval, readingStart, rollOver));
+                            goodCheck = true;
                             readTotalInFrame -= frame.Length;
                         }
                         else

@@ -96,6 +96,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
                 if (extractor.DeviceError) value = value + (1 << 21);
                 if (extractor.Tamper) value = value + (1 << 22);
                 if (extractor.ReverseFlow) value = value + (1 << 23);
+                body.WriteLittleEndianUInt24(value);
             }
 
             var response = request.GetResponse();
