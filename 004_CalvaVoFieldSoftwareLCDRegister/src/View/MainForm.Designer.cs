@@ -246,7 +246,8 @@ namespace CalvaVo.FieldSoftware.LCDRegister.View
       // 
       // ddlComPort
       // 
-      this.ddlComPort.DataBindings.Add(new System.Windows.Forms.Binding("SelectedItem", this.bsDataContext, "ComPort", true));
+      // No port chosen is written as null; Mono would write DBNull, fail the validation and not close the form.
+      this.ddlComPort.DataBindings.Add(new System.Windows.Forms.Binding("SelectedItem", this.bsDataContext, "ComPort", true) { DataSourceNullValue = null });
       this.ddlComPort.DataBindings.Add(new System.Windows.Forms.Binding("Enabled", this.bsDataContext, "ReadEnabled", true, System.Windows.Forms.DataSourceUpdateMode.Never));
       this.ddlComPort.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
       this.ddlComPort.FormattingEnabled = true;
