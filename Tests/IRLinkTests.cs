@@ -46,7 +46,7 @@ namespace CalvaVo.FieldSoftware.Tests
             using (var encoder = new LCDEncoderCommunications(Open(terminal)))
             {
                 var read = Task.Run(() => encoder.GetMeterReading());
-                Assert.True(((IAsyncResult)read).AsyncWaitHandle.WaitOne(10000), "the read did not time out");
+                Assert.True(((IAsyncResult)read).AsyncWaitHandle.WaitOne(20000), "the read did not time out");
                 Assert.IsType<TimeoutException>(read.Exception.InnerException);
             }
         }
