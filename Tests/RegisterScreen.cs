@@ -79,12 +79,18 @@ namespace CalvaVo.FieldSoftware.Tests
 
         public T On<T>(Func<T> action)
         {
-            return (T)((Control)Main).Invoke(action);
+            var call = ((Control)Main).BeginInvoke(action);
+            if (!call.AsyncWaitHandle.WaitOne(Timeout))
+            {
+                throw new XunitException("the program's window did not answer");
+            }
+
+            return (T)((Control)Main).EndInvoke(call);
         }
 
         public void On(Action action)
         {
-            ((Control)Main).Invoke(action);
+            On<object>(() => { action(); return null; });
         }
 
         public T Find<T>(string name, Form form = null) where T : Control

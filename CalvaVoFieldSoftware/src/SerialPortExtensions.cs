@@ -1,4 +1,6 @@
-namespace System.IO.Ports
+using System.IO.Ports;
+
+namespace CalvaVo.FieldSoftware
 {
     public static class SerialPortExtensions
     {

@@ -1,4 +1,3 @@
-
 namespace CalvaVo.FieldSoftware.LCDRegister.Model
 {
 	/// <summary>

@@ -111,8 +111,17 @@ namespace CalvaVo.FieldSoftware.LCDRegister.View
         dialsBinding.WriteValue();
       };
       cbDials.DataBindings.Add(dialsBinding);
-      var dampeningBinding = new Binding("SelectedValue", bsDataContext, "Dampening", true, DataSourceUpdateMode.OnPropertyChanged);
-      ddlDampening.SelectionChangeCommitted += (s, e) => dampeningBinding.WriteValue();
+
+      #endregion
+
+      #region DAMPENING_BINDING
+
+      //Dampening
+      var dampeningBinding = new System.Windows.Forms.Binding("SelectedValue", bsDataContext, "Dampening", true, DataSourceUpdateMode.OnPropertyChanged);
+      ddlDampening.SelectionChangeCommitted += (sende, e) =>
+      {
+        dampeningBinding.WriteValue();
+      };
       ddlDampening.DataBindings.Add(dampeningBinding);
 
       #endregion
