@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO.Ports;
 using System.Linq;
 using System.Threading.Tasks;
+using CalvaVo.FieldSoftware.Communications;
 using CalvaVo.FieldSoftware.OrionMe;
 using Xunit;
 using static CalvaVo.FieldSoftware.Tests.OrionMeEndpoint;
@@ -109,6 +111,38 @@ namespace CalvaVo.FieldSoftware.Tests
             var version = Open(link).GetVersion(Serial);
             Assert.Equal("3 7 OrionCE", $"{version.Major} {version.Minor} {version.Type}");
             Assert.Equal(B(0x54, 0x00, 0x09, 0x4E, 0x61, 0xBC, 0x00, 0x00, 0x00, 0x00, 0x00, 0x31, 0xF9, 0x0D), link.Written[1]);
+        }
+
+        [Fact]
+        public void HearsTransceiverOverSerialPort()
+        {
+            using (var terminal = new PseudoTerminal())
+            {
+                // The transceiver acknowledges the 7-byte channel setup, then the 14-byte version
+                // command, and passes on the endpoint's answer.
+                var heard = new List<byte>();
+                Action<int> hear = count =>
+                {
+                    for (var wait = 0; wait < 100 && heard.Count < count; wait++)
+                    {
+                        heard.AddRange(terminal.Read(100));
+                    }
+                };
+                var transceiver = Task.Run(() =>
+                {
+                    hear(7);
+                    terminal.Write(Packet(0xFE, 0));
+                    hear(21);
+                    terminal.Write(Packet(0xFE, 0).Concat(Packet(0x0D, Serial, 3, 7, 1)).ToArray());
+                });
+                using (var rf = new OrionMeRFCommunications(new TransceiverProtocol(new ConfiguredRawIRSerialCommunications(terminal.PortName, 9600, Parity.None, 8, StopBits.One))))
+                {
+                    var version = rf.GetVersion(Serial);
+                    Assert.Equal("3 7", $"{version.Major} {version.Minor}");
+                }
+
+                transceiver.Wait();
+            }
         }
 
         [Fact]

@@ -15,6 +15,11 @@ It opens a pseudo-terminal, links it under a serial port name that Mono lists (d
 - --me: an ME endpoint. Wake-up is zeros then 0x95 (answer: type 0x00, [0x00]). Every reply
   echoes the request type. A set stores its payload for the matching get (get = set - 1) and
   answers [0x00]; a get answers the stored value; a bad checksum answers [0xFE].
+- --transceiver: a radio transceiver with one ME endpoint behind it (serial --serial, default
+  80012345). It takes the 'C' (channel setup) and 'T' (transmit) commands of 003 instead of IR
+  frames, acknowledges each with a type 0xFE packet, and passes on its endpoint's answer to a 'T'
+  command: version, calibration, extended status, fixed and mobile configuration, flow-rate
+  study. A set is kept for the later get; a 'T' to another serial number is only acknowledged.
 
 Frame, both directions: header, 2-byte little-endian length N (type byte + payload), type,
 payload (N-1 bytes), checksum = low byte of the sum of the two length bytes, type and payload.
@@ -23,7 +28,8 @@ Headers: request 0x82 / reply 0x28 (register), request 0xB4 / reply 0x4B (endpoi
 Writes live in memory only; each start begins from the data file again. One line per request
 and answer goes to stderr. Stop it with Ctrl+C, SIGINT or SIGTERM; the port link is then removed.
 
-    python3 irdevice.py [--port /dev/ttyUSB0] [--me] [--data FILE] [--serial N] [--silent]
+    python3 irdevice.py [--port /dev/ttyUSB0] [--me | --transceiver] [--data FILE] [--serial N]
+                        [--silent]
 """
 
 import argparse
@@ -123,7 +129,17 @@ def load_register(path, serial):
     return blocks
 
 
-class Register:
+class IRDevice:
+    """A device on the far side of the IR head: request frames in, reply frames out."""
+
+    def parser(self):
+        return Parser(self.request_header, self.wake_byte)
+
+    def encode(self, kind, payload):
+        return frame(self.reply_header, kind, payload)
+
+
+class Register(IRDevice):
     request_header, reply_header, wake_byte = 0x82, 0x28, 0x72
 
     def __init__(self, blocks):
@@ -152,6 +168,8 @@ class Register:
 # --- the ME endpoint -------------------------------------------------------------------------
 
 ME_EPOCH = 946684800  # 2000-01-01T00:00:00Z in Unix seconds
+ME_SERIAL = 80012345
+ELCD_STATUS = [0x00, 0x03] + [0x00] * 8  # 10 bytes, endpoint type ELCD (3) in byte 1
 
 # Set codes whose value a later get (code - 1) returns (003/IRCommands/*.cs).
 ME_SETS = {0x04, 0x06, 0x08, 0x0A, 0x0C, 0x0E, 0x10, 0x14, 0x16, 0x18, 0x1A, 0x1C, 0x1E, 0x22,
@@ -164,8 +182,8 @@ ME_KEY_LENGTH = {0x05: 1, 0x0F: 1, 0x11: 1, 0x13: 1, 0x71: 2}
 
 
 def me_defaults(serial):
-    first, second = (serial, serial + 1) if serial is not None else (80012345, 80012346)
-    elcd_status = [0x00, 0x03] + [0x00] * 8  # 10 bytes, endpoint type ELCD (3) in byte 1
+    first = serial if serial is not None else ME_SERIAL
+    second = first + 1
     return {
         0x01: {(): [3, 12, 0]},                                   # firmware 3.12, OrionSE
         0x05: {(0,): little_endian(first, 4), (1,): little_endian(second, 4)},
@@ -175,13 +193,13 @@ def me_defaults(serial):
         0x0D: {(): little_endian(14, 2) + little_endian(0, 2)},   # mobile schedule
         0x0F: {(0,): little_endian(1000, 4), (1,): little_endian(2000, 4)},
         0x11: {(0,): little_endian(1000, 4), (1,): little_endian(2000, 4)},
-        0x13: {(0,): list(elcd_status), (1,): list(elcd_status)},
+        0x13: {(0,): list(ELCD_STATUS), (1,): list(ELCD_STATUS)},
         0x15: {(): [2]}, 0x17: {(): [2]}, 0x1B: {(): [1]}, 0x2A: {(): []},
         0x2E: {(): [0]}, 0x3B: {(): [0]}, 0x88: {(): [0]}, 0x8A: {(): [0, 0]},
     }
 
 
-class Endpoint:
+class Endpoint(IRDevice):
     request_header, reply_header, wake_byte = 0xB4, 0x4B, 0x95
 
     def __init__(self, serial):
@@ -215,6 +233,99 @@ class Endpoint:
         if value is None:
             return kind, [], "nothing stored"
         return kind, list(value), "get"
+
+
+# --- the transceiver ------------------------------------------------------------------------
+
+
+def me_packet(kind, source, payload):
+    """A packet heard by the transceiver: header, length (9 + payload), destination 0, source,
+    type, payload, RSSI 0xC0, checksum (low byte of the sum of all before it), channel 5."""
+    packet = [0xEC, 0x62, 0xEC, 0x62, 9 + len(payload)] + [0] * 4 + little_endian(source, 4)
+    packet += [kind] + payload + [0xC0]
+    return bytes(packet + [sum(packet) & 0xFF, 0x05])
+
+
+class Transceiver:
+    """The 'T' command: 0x00, length, endpoint serial (4, little-endian), 4 zeros, command, then
+    (but for the version command 0x31) 4 zeros and the command's data."""
+
+    def __init__(self, serial):
+        self.serial = serial if serial is not None else ME_SERIAL
+        self.calibration = 0x80
+        self.fixed = little_endian(1200, 2) + [4, 2]  # time slot, interval, power level
+        # interval, schedule start, backup time, mobile interval, power level
+        self.mobile = [5] + little_endian(300, 2) + [2, 15, 3]
+        self.study_start = 0  # seconds since 2000 of the last flow-rate study started
+
+    def parser(self):
+        return TransceiverParser()
+
+    def encode(self, kind, payload):
+        """The acknowledgement, then the endpoint's answer unless there is none (type 0xFE)."""
+        answer = me_packet(kind, self.serial, payload) if kind != 0xFE else b""
+        return me_packet(0xFE, 0, []) + answer
+
+    def answer(self, kind, payload):
+        if kind == 0x43:
+            return 0xFE, [], "channels %s" % show(payload[1:])
+        serial = int.from_bytes(bytes(payload[2:6]), "little")
+        command, data = payload[10], payload[15:]
+        if serial != self.serial:
+            return 0xFE, [], "command %02X for %d, not this endpoint" % (command, serial)
+        if command == 0x31:
+            return 0x0D, [3, 12, 0], "version"
+        if command == 0x2F:
+            self.calibration = data[0]
+        if command in (0x2E, 0x2F):
+            return 0x3C, [self.calibration], "calibration"
+        if command == 0x23:
+            return 0x08, ELCD_STATUS + [0x50, 0x60], "extended status"
+        if command in (0x21, 0x2A):
+            self.fixed = data[:4]
+            return command, [0] * 4 + self.fixed, "stored fixed configuration"
+        if command == 0x22:
+            return 0x07, [0] * 4 + self.fixed, "fixed configuration"
+        if command == 0x27:
+            self.mobile = data[:6]
+        if command in (0x27, 0x28):
+            return 0x29, [0] * 4 + self.mobile, "mobile configuration"
+        if command == 0x33:
+            self.study_start = int(time.time()) - ME_EPOCH
+            return 0x35, [0x00], "flow-rate study started"
+        if command == 0x34:
+            return 0x0F, little_endian(self.study_start, 4) + [0] * 10, "flow-rate study results"
+        return 0xFE, [], "unknown command %02X" % command
+
+
+class TransceiverParser:
+    """Splits the incoming bytes into 'C' and 'T' commands. Each ends with its checksum (low byte
+    of the sum of all before it) and 0x0D; their length bytes do not always count their data, so
+    the end is found by the checksum."""
+
+    shortest = {0x43: 4, 0x54: 14}
+
+    def __init__(self):
+        self.buffer = []
+
+    def reset(self):
+        if self.buffer:
+            log("dropped an incomplete command %s" % show(self.buffer))
+        self.buffer = []
+
+    def feed(self, data):
+        events = []
+        for byte in data:
+            if not self.buffer and byte not in self.shortest:
+                log("ignored byte %02X" % byte)
+                continue
+            self.buffer.append(byte)
+            command = self.buffer
+            ended = command[-1] == 0x0D and command[-2] == sum(command[:-2]) & 0xFF
+            if ended and len(command) >= self.shortest[command[0]]:
+                events.append(("frame", command[0], command[1:-2], True))
+                self.buffer = []
+        return events
 
 
 # --- the link --------------------------------------------------------------------------------
@@ -304,7 +415,7 @@ def run(device, port, silent):
     master, slave = open_port(port)
     log("%s on %s (%s)%s" % (type(device).__name__.lower(), port, os.ttyname(slave),
                              ", silent" if silent else ""))
-    parser = Parser(device.request_header, device.wake_byte)
+    parser = device.parser()
     try:
         while True:
             ready, _, _ = select.select([master], [], [], 0.5)
@@ -335,7 +446,7 @@ def run(device, port, silent):
                 elif kind is None:
                     log("%s -> %s" % (request, note))
                 else:
-                    os.write(master, frame(device.reply_header, kind, payload))
+                    os.write(master, device.encode(kind, payload))
                     log("%s -> %02X %s%s" % (request, kind, show(payload), " " + note if note else ""))
     finally:
         if os.path.islink(port) and os.readlink(port) == os.ttyname(slave):
@@ -349,6 +460,7 @@ def main():
     parser = argparse.ArgumentParser(description="Stand-in LCD register / ME endpoint on a pseudo-terminal.")
     parser.add_argument("--port", default="/dev/ttyUSB0", help="serial port name to link (default /dev/ttyUSB0)")
     parser.add_argument("--me", action="store_true", help="be an ME endpoint instead of an LCD register")
+    parser.add_argument("--transceiver", action="store_true", help="be a transceiver with an ME endpoint behind it")
     parser.add_argument("--data", default=os.path.join(here, "register.json"), help="initial register contents")
     parser.add_argument("--serial", type=int, help="serial number instead of the data file's (9 digits at most)")
     parser.add_argument("--silent", action="store_true", help="read everything, answer nothing")
@@ -356,7 +468,10 @@ def main():
 
     if args.serial is not None and not 0 <= args.serial <= 999999999:
         parser.error("--serial takes at most 9 digits")
-    device = Endpoint(args.serial) if args.me else Register(load_register(args.data, args.serial))
+    if args.transceiver:
+        device = Transceiver(args.serial)
+    else:
+        device = Endpoint(args.serial) if args.me else Register(load_register(args.data, args.serial))
 
     def stop(signum, _frame):
         raise SystemExit(0)

@@ -1,5 +1,7 @@
 using System;
 using System.IO.Ports;
+using System.Linq;
+using System.Threading;
 
 namespace CalvaVo.FieldSoftware.Communications
 {
@@ -13,6 +15,8 @@ namespace CalvaVo.FieldSoftware.Communications
         private readonly object locker = new object();
         private DateTime lastUsed = DateTime.MinValue;
         private bool wakingUp;
+        private EventHandler<EventArgs<byte[]>> dataReceived;
+        private Thread reader;
 
         public ConfiguredRawIRSerialCommunications(string portName, int baudRate, Parity parity, int dataBits, StopBits stopBits)
         {
@@ -22,7 +26,26 @@ namespace CalvaVo.FieldSoftware.Communications
             port.Open();
         }
 
-        public event EventHandler<EventArgs<byte[]>> DataReceived;
+        /// <summary>
+        /// While this has a handler, a background reader passes on each run of bytes that arrives;
+        /// Mono's serial port raises no event of its own.
+        /// </summary>
+        public event EventHandler<EventArgs<byte[]>> DataReceived
+        {
+            add
+            {
+                dataReceived += value;
+                if (reader == null || !reader.IsAlive)
+                {
+                    reader = new Thread(ReadWhileHandled) { IsBackground = true };
+                    reader.Start();
+                }
+            }
+            remove
+            {
+                dataReceived -= value;
+            }
+        }
 
         public IWakupSender WakeupSender { get; set; }
 
@@ -71,6 +94,36 @@ namespace CalvaVo.FieldSoftware.Communications
             int read = port.Read(buffer, offset, count);
             lastUsed = DateTime.UtcNow;
             return read;
+        }
+
+        /// <summary>
+        /// Ends when the last handler is removed or the port is closed.
+        /// </summary>
+        private void ReadWhileHandled()
+        {
+            byte[] buffer = new byte[4096];
+            while (dataReceived != null)
+            {
+                int count;
+                try
+                {
+                    count = port.Read(buffer, 0, buffer.Length);
+                }
+                catch (TimeoutException)
+                {
+                    continue;
+                }
+                catch (Exception) when (!port.IsOpen)
+                {
+                    return;
+                }
+
+                EventHandler<EventArgs<byte[]>> handler = dataReceived;
+                if (handler != null)
+                {
+                    handler(this, new EventArgs<byte[]>(buffer.Take(count).ToArray()));
+                }
+            }
         }
 
         public void Dispose()
