@@ -114,7 +114,7 @@ namespace CalvaVo.FieldSoftware.Tests
             Assert.InRange(reads[2].TimeStamp, start.AddMinutes(-480), DateTime.Now.AddMinutes(-480));
             Assert.Equal(new[] { 480.0, 480.0 }, new[] { (reads[1].TimeStamp - reads[0].TimeStamp).TotalMinutes, (reads[2].TimeStamp - reads[1].TimeStamp).TotalMinutes });
             Assert.Equal(
-                new[] { Ce(0x0C, 1, 0, 1, 0), Ce(0x0C, 1, 0, 1, 0), Ce(0x08, 0x04, 0x10), Ce(0x08, 0xFC, 0x02, 0, 0, 2), Ce(0x08, 0x13, 0x02, 0, 0, 6), Ce(0x0C, 3, 0, 3, 0) },
+                new[] { Ce(0x0C, 1, 0, 1, 0), Ce(0x0C, 1, 0, 1, 0), Ce(0x08, 0x04, 0x10, 0, 0, 1), Ce(0x08, 0xFC, 0x02, 0, 0, 2), Ce(0x08, 0x13, 0x02, 0, 0, 6), Ce(0x0C, 3, 0, 3, 0) },
                 link.Written);
         }
 
@@ -126,6 +126,15 @@ namespace CalvaVo.FieldSoftware.Tests
             var link = Endpoint(Reply(0x00, 0x00), Reply(0, 0, 0, 0, 0, 0), Frame().Concat(corrupt).ToArray(), Frame().Concat(ProfileFrame).ToArray());
             Assert.Equal(new uint[] { 1000, 1005, 1003 }, new OrionCeIRCommunications(link).GetProfileReads(1, 480, 10000000).Select(read => read.Read));
             Assert.Equal(new[] { Ce(0x0C, 3, 0, 3, 0), Ce(0x0C, 3, 0, 3, 0) }, link.Written.Skip(2));
+
+            // Reads 3 and 2 come bad and read 1 good; the two bad reads come again in two frames.
+            var reads3And2 = Frame(0x03, 0x00, 0xE8, 0x03, 0x00, 0x00, 0x05, 0x00, 0x80);
+            reads3And2[2] ^= 0x01;
+            link = Endpoint(Reply(0x00, 0x00), Reply(0, 0, 0, 0, 0, 0),
+                Frame().Concat(reads3And2).Concat(Frame(0x01, 0x00, 0xEB, 0x03, 0x00, 0x00)).ToArray(),
+                Frame().Concat(Frame(0x03, 0x00, 0xE8, 0x03, 0x00, 0x00)).Concat(Frame(0x02, 0x00, 0xED, 0x03, 0x00, 0x00)).ToArray());
+            Assert.Equal(new uint[] { 1000, 1005, 1003 }, new OrionCeIRCommunications(link).GetProfileReads(1, 480, 10000000).Select(read => read.Read));
+            Assert.Equal(new[] { Ce(0x0C, 3, 0, 3, 0), Ce(0x0C, 3, 0, 2, 0) }, link.Written.Skip(2));
 
             // Options 0x0600 mark the firmware whose profile download is broken: nothing is asked.
             link = Endpoint(Reply(0x00, 0x06), Reply(0, 0, 0, 0, 0, 0));

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using CalvaVo.FieldSoftware.Communications;
@@ -23,9 +24,8 @@ namespace CalvaVo.FieldSoftware.Tests
             var gps = B(0x45, 0xD1, 0x23, 0x45, 0x67, 0x89, 0xF9, 0x3D, 0x12, 0x34, 0x56, 0x78);
             var emergency = B(0x0F, 1, 0, 0, 0, 2, 0, 0, 0, 3, 0, 0, 0, 4, 0, 0, 0);
             // A day past 2000; first reading 0x1234 with Programming; the next 0x10 with DeviceError
-            // and ReverseFlow; the rest zero. The plain one has no flags.
+            // and ReverseFlow; the rest zero.
             var history = B(0x80, 0x51, 0x01, 0x00, 0x34, 0x12, 0x00, 0x10, 0x10, 0x00, 0xA0).Concat(new byte[66]).ToArray();
-            var plainHistory = B(0x80, 0x51, 0x01, 0x00, 0x34, 0x12, 0x00, 0x00, 0x10, 0x00, 0x00).Concat(new byte[66]).ToArray();
             Action<object> ok = result => Assert.Equal(SetResponse.Ok, result);
             Func<object, Action<object>> equal = expected => result => Assert.Equal(expected, result);
 
@@ -49,8 +49,8 @@ namespace CalvaVo.FieldSoftware.Tests
                 (c => new EmergencyMaskCommand(c).Set(0x0F), B(0x34, 0x0F), B(0), ok),
                 (c => new EnterDiscoveryModeCommand(c).Go(), B(0x64), B(0), ok),
                 (c => new FCCTestCommand(c).Set(new FCCTestData(FCCTestData.FCCTestType.DutyCycle, 5, 300)), B(0x86, 2), B(0), ok),
-                // The address goes out in three bytes high first, then again in four bytes low first.
-                (c => new FlashCommand(c).Get(0x123456, 3), B(0x75, 0x12, 0x34, 0x56, 0x56, 0x34, 0x12, 0x00), B(0xAA, 0xBB, 0xCC), r => Assert.Equal(B(0xAA, 0xBB, 0xCC), (byte[])r)),
+                // The address goes out in three bytes high first, then the length.
+                (c => new FlashCommand(c).Get(0x123456, 3), B(0x75, 0x12, 0x34, 0x56, 0x03), B(0xAA, 0xBB, 0xCC), r => Assert.Equal(B(0xAA, 0xBB, 0xCC), (byte[])r)),
                 (c => new FlowRateStudyResultsCommand(c).Get(), B(0x55), B(0x00, 0xBD, 0x24, 0x2D, 0x0A, 0, 0x01, 0, 0x09, 0, 0x2C, 0x01, 0, 0), r =>
                 {
                     var f = (FlowRateResults)r;
@@ -61,6 +61,9 @@ namespace CalvaVo.FieldSoftware.Tests
                 (c => new ForceTamperCommand(c).ForceTamper(), B(0x66), B(0), ok),
                 (c => new GPSCoordinatesCommand(c).Get(), B(0x19), gps, r => Assert.Equal(new[] { 45.123456789, -93.12345678 }, new[] { ((LocationLongLat)r).Latitude, ((LocationLongLat)r).Longitude })),
                 (c => new GPSCoordinatesCommand(c).Set(new LocationLongLat(new MemoryStream(gps))), B(0x1A).Concat(gps).Concat(new byte[12]).ToArray(), B(0), ok),
+                // Coordinates shorter than twelve characters are padded with zeros.
+                (c => new GPSCoordinatesCommand(c).Set(new LocationLongLat(new MemoryStream(gps)) { Latitude = 45.5, Longitude = -93 }),
+                    B(0x1A, 0x45, 0xD5, 0, 0, 0, 0, 0xF9, 0x3D, 0, 0, 0, 0).Concat(new byte[12]).ToArray(), B(0), ok),
                 (c => new HistoricalDataCommand(c).Get(Unit.Second, 3), B(0x71, 1, 3), history, r =>
                 {
                     var reads = ((IntervalHistoryBlock)r).Reads;
@@ -70,9 +73,10 @@ namespace CalvaVo.FieldSoftware.Tests
                     Assert.Equal(new[] { true, false, false }, new[] { reads[0].Programming, reads[1].Programming, reads[2].Programming });
                     Assert.Equal(new[] { false, true, false }, new[] { reads[0].ReverseFlow, reads[1].ReverseFlow, reads[2].ReverseFlow });
                 }),
-                // The block time goes out in eight bytes, where the reply carries four.
-                (c => new HistoricalDataCommand(c).Set(Unit.Second, new IntervalHistoryBlock(new MemoryStream(plainHistory), 3)),
-                    B(0x72, 1, 3, 0x80, 0x51, 0x01, 0x00, 0, 0, 0, 0).Concat(plainHistory.Skip(4)).ToArray(), B(0), ok),
+                // The block time goes out in eight bytes, where the reply carries four; each entry
+                // goes out with its own flags.
+                (c => new HistoricalDataCommand(c).Set(Unit.Second, new IntervalHistoryBlock(new MemoryStream(history), 3)),
+                    B(0x72, 1, 3, 0x80, 0x51, 0x01, 0x00, 0, 0, 0, 0).Concat(history.Skip(4)).ToArray(), B(0), ok),
                 (c => new LowPowerTestCommand(c).Set(30), B(0x84, 0, 30), B(0), ok),
                 (c => new MobileTimeSleepCommand(c).Get(), B(0x5B), B(0x2C, 0x01, 0, 0), equal(300u)),
                 (c => new NextScheduledTRansmitTimeCommand(c).Get(), B(0x57), B(0x00, 0xBD, 0x24, 0x2D), equal(0x2D24BD00u)),
@@ -85,7 +89,7 @@ namespace CalvaVo.FieldSoftware.Tests
                 (c => new RFConfigRegistersCommand(c).Get(), B(0x21), registers, r => Assert.Equal(registers, Bytes(((RfConfigRegisters)r).writeToStream))),
                 (c => new RFConfigRegistersCommand(c).Set(new RfConfigRegisters(new MemoryStream(registers))), B(0x22).Concat(registers).ToArray(), B(0), ok),
                 (c => new RFPATableCommand(c).Get(), B(0x27), B(1, 2, 3, 4, 5, 6), r => Assert.Equal(B(1, 2, 3, 4, 5, 6), Bytes(((RFPATableData)r).writeToStream))),
-                (c => new RFPATableCommand(c).Set(new RfConfigRegisters(new MemoryStream(registers))), B(0x28).Concat(registers).ToArray(), B(0), ok),
+                (c => new RFPATableCommand(c).Set(new RFPATableData(new MemoryStream(B(1, 2, 3, 4, 5, 6)))), B(0x28, 1, 2, 3, 4, 5, 6), B(0), ok),
                 (c => new RFStatsCommand(c).Get(), B(0x1D), stats, r =>
                 {
                     var n = (RFStats)r;
@@ -114,6 +118,29 @@ namespace CalvaVo.FieldSoftware.Tests
                 {
                     throw new Exception("Request " + BitConverter.ToString(row.request), e);
                 }
+            }
+
+            // A communication test record keeps its own time.
+            Assert.Equal(new DateTime(2024, 1, 1), new CommunicationTestDataBlock(new MemoryStream(B(0x00, 0xBD, 0x24, 0x2D, 9, 0x40, 0x50))).BlockDateTime);
+
+            // The receive test's reply comes unasked, after the test has run.
+            var endpoint = new MemoryLink(0x4B, null);
+            endpoint.Answer(MemoryLink.Frame(0x4B, B(0x82, 0xC8, 0x2A)));
+            var reply = new ReceiveTestCommand(endpoint).GetAsyncReply();
+            Assert.Equal(B(0xC8, 0x2A), B(reply.RSSI, reply.LinkQual));
+
+            // A culture with a decimal comma reads and writes the same coordinates.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var location = new LocationLongLat(new MemoryStream(gps));
+                Assert.Equal(45.123456789, location.Latitude);
+                Assert.Equal(gps, location.GetByteArrayForDeviceSetting().Take(12));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
             }
         }
 

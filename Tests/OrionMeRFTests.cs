@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Threading.Tasks;
@@ -45,7 +46,8 @@ namespace CalvaVo.FieldSoftware.Tests
             byte? heard = null;
             rf.GetCalibration(Serial, value => heard = value);
             Assert.Equal((byte)0x12, heard);
-            Assert.Equal(new[] { ToEndpoint(0x2E), ToEndpoint(0x2F, 0x34), ToEndpoint(0x2E) }, link.Written.Skip(1));
+            // The set's length byte counts the calibration byte too.
+            Assert.Equal(new[] { ToEndpoint(0x2E), ToEndpoint(Serial, 0x0E, 0x2F, 0x34), ToEndpoint(0x2E) }, link.Written.Skip(1));
         }
 
         [Fact]
@@ -75,7 +77,11 @@ namespace CalvaVo.FieldSoftware.Tests
             configuration.PowerLevel = 5;
             // The set is answered under its own type, which no packet class reads: null.
             Assert.Null(rf.SetFixedConfiguration(Serial, configuration));
-            Assert.Equal(new[] { ToEndpoint(0x22), ToEndpoint(Serial, 0x11, 0x21, 0x2C, 0x01, 0x0F, 0x05) }, link.Written.Skip(1));
+            // A copy of a Gen2 configuration keeps its emergency mask and offset, and its set command.
+            var gen2 = new FixedConfiguration(new MemoryStream(B(0x2C, 0x01, 0x0F, 0x03, 0x34, 0x12, 0x05)), true);
+            rf.SetFixedConfiguration(Serial, new FixedConfiguration(gen2));
+            Assert.Equal(new[] { ToEndpoint(0x22), ToEndpoint(Serial, 0x11, 0x21, 0x2C, 0x01, 0x0F, 0x05), ToEndpoint(Serial, 0x11, 0x2A, 0x2C, 0x01, 0x0F, 0x03, 0x34, 0x12, 0x05) },
+                link.Written.Skip(1));
         }
 
         [Fact]

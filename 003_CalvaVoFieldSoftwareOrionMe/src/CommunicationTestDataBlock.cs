@@ -30,8 +30,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
         {
             UInt32 timeStamp = stream.ReadLittleEndianUInt32();
 
-            // The timestamp that was read is not applied; every block reports the epoch itself.
-            dateTime = METime.MEStartDateTime;
+            dateTime = METime.SecondsToMETime(timeStamp);
 
             channel = (byte)stream.ReadByte();
             gwRSSI = (byte)stream.ReadByte();

@@ -110,6 +110,9 @@ namespace CalvaVo.FieldSoftware.OrionMe
 			TimeSlot = other.TimeSlot;
 			Interval = other.Interval;
 			PowerLevel = other.PowerLevel;
+			IsGen2 = other.IsGen2;
+			EmergencyMask = other.EmergencyMask;
+			EmergencyOffset = other.EmergencyOffset;
 		}
 
 		/// <summary>
@@ -354,9 +357,8 @@ namespace CalvaVo.FieldSoftware.OrionMe
 		{
 			int result = -1;
 
-			// Mask 0x07F00000 keeps bits 20 to 26 of the previous reading; bit 27 is not carried
-			// over.
-			result = previousFullReading & 0x07F00000; //bring in the upper bits from the previous reading
+			// Mask 0x0FF00000 keeps bits 20 to 27 of the previous 28-bit reading.
+			result = previousFullReading & 0x0FF00000; //bring in the upper bits from the previous reading
 
 			result |= partialRead & 0x0FFFFF; //add in the 20 lower bits from the register.
 

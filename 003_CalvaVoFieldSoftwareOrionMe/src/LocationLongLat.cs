@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.IO;
@@ -91,9 +92,9 @@ namespace CalvaVo.FieldSoftware.OrionMe
 
                     }
 
-                    // Parsing uses the current culture, so the '.' decimal point depends on it.
-                    longitude = double.Parse(longStringBuffer.ToString());
-                    latitude = double.Parse(latStringBuffer.ToString());
+                    // The decimal point on the wire is always '.', whatever the current culture.
+                    longitude = double.Parse(longStringBuffer.ToString(), CultureInfo.InvariantCulture);
+                    latitude = double.Parse(latStringBuffer.ToString(), CultureInfo.InvariantCulture);
 
                     this.isSet = true;
                 }
@@ -223,14 +224,14 @@ namespace CalvaVo.FieldSoftware.OrionMe
                 int count = 0;
                 int strIndex = 0;
 
-                string latString = latitude.ToString();
-                string longString = longitude.ToString();
+                // Ten decimals make every coordinate at least 12 characters long, with a '.' point.
+                string latString = latitude.ToString("0.0000000000", CultureInfo.InvariantCulture);
+                string longString = longitude.ToString("0.0000000000", CultureInfo.InvariantCulture);
 
                 for (; count < SizeOfCoordinate; ++count)
                 {
-                    // Each byte takes two characters, so the coordinate string needs at least 12
-                    // characters or indexing throws. For example, "-12.3456789" gives bytes F1 2D
-                    // 34 56 78 9x.
+                    // Each byte takes two of the first 12 characters. For example, -12.3456789
+                    // gives "-12.34567890", so bytes F1 2D 34 56 78 90.
                     this.BCDByte(ref buffer[count], latString[strIndex++], latString[strIndex++]);
                 }
 

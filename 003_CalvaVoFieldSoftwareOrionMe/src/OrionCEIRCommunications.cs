@@ -361,6 +361,9 @@ namespace CalvaVo.FieldSoftware.OrionMe
             var req = new OrionCeIRRequest(this.comLayer, 3) { MessageType = 0x08 };
             var stream = req.GetRequestStream();
             stream.WriteLittleEndian((ushort)0x1004);
+            stream.WriteByte(0);
+            stream.WriteByte(0);
+            stream.WriteByte(1);
             var reply = req.GetResponse();
             var stream2 = reply.GetResponseStream();
             int data = stream2.ReadByte();
@@ -470,7 +473,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
                             frame.StartReadingnumber = currentRead;
                             frame.Reads = frame.Reads.Concat(this.ParseCeProfileFrame(result, interval, readingStart, rollOver));
                             goodCheck = true;
-                            readTotalInFrame -= frame.Length;
+                            readTotalInFrame -= this.GetProfileFrameLength(result);
                         }
                         else
                         {

@@ -38,13 +38,17 @@ namespace CalvaVo.FieldSoftware.OrionMe
             byte[] payload = new byte[payloadLength];
             int payloadReadCount = 0;
             // Keeps reading until exactly payloadLength bytes are collected, because one Read may
-            // return fewer.
+            // return fewer; a read of nothing means the stream has ended.
             while (payloadReadCount != payloadLength)
             {
                 int currentReadCount = comLayer.Read(payload, payloadReadCount, payloadLength - payloadReadCount);
                 if (currentReadCount > 0)
                 {
                     payloadReadCount += currentReadCount;
+                }
+                else
+                {
+                    throw new ApplicationException("Serial port stream ended before the whole response was received.");
                 }
             }
             return payload;

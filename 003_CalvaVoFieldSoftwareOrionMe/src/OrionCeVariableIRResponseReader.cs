@@ -32,11 +32,14 @@ namespace CalvaVo.FieldSoftware.OrionMe
                 }
             } while (receivedValue != this.responseHeader);
 
-            // The CRC and length bytes are not checked for -1, so an end of stream here turns into
-            // 0xFF.
+            // The CRC bytes are not checked for -1, so an end of stream there turns into 0xFF.
             byte crcB = (byte)this.comLayer.ReadByte();
             byte crcA = (byte)this.comLayer.ReadByte();
             int responseLength = this.comLayer.ReadByte();
+            if (responseLength == -1)
+            {
+                throw new ApplicationException("Serial port stream ended before the response length was received.");
+            }
             int totalResponseLength = responseLength + 3;
 
             // The result is the CRC pair, the length byte and then the body. The header byte is
@@ -47,14 +50,17 @@ namespace CalvaVo.FieldSoftware.OrionMe
             finalResponse[2] = (byte)responseLength;
 
             int totalReceived = 0;
-            // Loops until the whole body has arrived. A zero-byte read keeps waiting and is not
-            // treated as an error.
+            // Loops until the whole body has arrived. A zero-byte read means the stream has ended.
             while (totalReceived != responseLength)
             {
                 int bytesReceived = this.comLayer.Read(finalResponse, totalReceived + 3, responseLength - totalReceived);
                 if (bytesReceived > 0)
                 {
                     totalReceived += bytesReceived;
+                }
+                else
+                {
+                    throw new ApplicationException("Serial port stream ended before the whole response was received.");
                 }
             }
 

@@ -26,14 +26,17 @@ namespace CalvaVo.FieldSoftware.OrionMe
             this.Version = fileData.ReadLittleEndianUInt16();
             this.CheckSum = fileData.ReadLittleEndianUInt32();
 
-            // Integer division drops any remainder. For example, 1000 bytes with 256-byte blocks
-            // gives 3 blocks, and the last 232 bytes are not read. A block size of zero throws.
-            int blockCount = ByteCount / (int)DataBlocksize;
+            // The last block holds what is left. For example, 1000 bytes with 256-byte blocks
+            // gives 3 blocks of 256 and one of 232. A block size of zero throws.
+            int blockCount = (ByteCount + (int)DataBlocksize - 1) / (int)DataBlocksize;
             this.Blocks = new List<byte[]>();
             for (int i = 0; i < blockCount; i++)
             {
-                byte[] block = new byte[DataBlocksize];
-                fileData.Read(block, 0, block.Length);
+                byte[] block = new byte[Math.Min(DataBlocksize, ByteCount - i * DataBlocksize)];
+                if (fileData.Read(block, 0, block.Length) != block.Length)
+                {
+                    throw new EndOfStreamException();
+                }
                 Blocks.Add(block);
             }
         }

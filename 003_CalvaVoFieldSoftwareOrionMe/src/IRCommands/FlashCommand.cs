@@ -42,9 +42,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
             addressByte = (byte)address;
             s.WriteByte(addressByte);
 
-            // The address is written a second time, four bytes low byte first, after the
-            // three-byte form.
-            s.WriteLittleEndian(address);
+            s.WriteByte(length);
 
             IResponse rrs = rr.GetResponse();
 

@@ -92,10 +92,10 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
                 // Bit 20 = Programming
 
                 uint value = block.Reads[x].RawReading & (1 << 20) - 1;
-                if (extractor.Programming) value = value + (1 << 20);
-                if (extractor.DeviceError) value = value + (1 << 21);
-                if (extractor.Tamper) value = value + (1 << 22);
-                if (extractor.ReverseFlow) value = value + (1 << 23);
+                if (block.Reads[x].Programming) value = value + (1 << 20);
+                if (block.Reads[x].DeviceError) value = value + (1 << 21);
+                if (block.Reads[x].Tamper) value = value + (1 << 22);
+                if (block.Reads[x].ReverseFlow) value = value + (1 << 23);
                 body.WriteLittleEndianUInt24(value);
             }
 

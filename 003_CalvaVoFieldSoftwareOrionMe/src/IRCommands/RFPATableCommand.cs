@@ -47,10 +47,9 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
         }
 
         /// <summary>
-        /// The value written is RfConfigRegisters, while Get returns RFPATableData, so the two
-        /// shapes need not match.
+        /// Writes back the same six-byte table that Get returns.
         /// </summary>
-        public SetResponse Set(RfConfigRegisters rfPATable)
+        public SetResponse Set(RFPATableData rfPATable)
         {
             OrionMeIRRequest rr = new OrionMeIRRequest(comLayer) { MessageType = SetRFPATableCommand };
             Stream s = rr.GetRequestStream();

@@ -36,10 +36,8 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
 
         public ReceiveTestAsyncMessage GetAsyncReply()
         {
-            var request = new OrionMeIRRequest(comLayer);
-            // The message is parsed from the new request's own stream, and no exchange with the
-            // endpoint happens here.
-            var responseStream = request.GetRequestStream();
+            // The endpoint sends this reply on its own once the test ends; nothing is requested.
+            var responseStream = new IRResponse(new IRResponseReader(comLayer, 0x4B).ReadResponse()).GetResponseStream();
 
             var asyncMessage = new ReceiveTestAsyncMessage(responseStream);
             return asyncMessage;

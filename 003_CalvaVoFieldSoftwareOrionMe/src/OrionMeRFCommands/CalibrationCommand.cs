@@ -87,14 +87,14 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
 
         /// <summary>
         /// Same frame as Get, but with command 0x2F and the calibration byte placed before the
-        /// checksum.
+        /// checksum, counted in the length byte.
         /// </summary>
         public void Set(uint serialNumber, byte calibration, Action<CalibrationReceivedPacket> callback)
         {
             RollingChecksumStream s = new RollingChecksumStream();
             s.WriteByte(0x54);
             s.WriteByte(0x00);
-            s.WriteByte(0x0D);
+            s.WriteByte(0x0E);
             s.WriteLittleEndian(serialNumber);
             s.AddPadding(0, 4);
             s.WriteByte(0x2F);
