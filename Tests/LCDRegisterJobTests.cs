@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using CalvaVo.FieldSoftware.LCDRegister;
+using CalvaVo.FieldSoftware.LCDRegister.Model;
 using CalvaVo.FieldSoftware.LCDRegister.View;
 using Xunit;
 
@@ -25,11 +26,14 @@ namespace CalvaVo.FieldSoftware.Tests
                 File.Delete(log);
             }
 
-            using (var screen = RegisterScreen.Open(new MemoryRegister()))
+            var register = new MemoryRegister();
+            // 10000 output counts (BCD) at 1000 counts a gallon: a pulse every 0.1 gallon.
+            LCDEncoderTests.Hex("00000100").CopyTo(register.Blocks[6], 0);
+            using (var screen = RegisterScreen.Open(register))
             {
                 screen.Press("btnRead")();
-                Assert.Equal(new[] { "123456789", "14", "HR-E LCD 4-20", "0001234.56", "50" },
-                    new[] { "label10", "lblVersionValue", "lblEncoderType", "rtbReading", "lblKFactor" }.Select(screen.Text));
+                Assert.Equal(new[] { "123456789", "14", "HR-E LCD 4-20", "0001234.56", "50", "0.1" },
+                    new[] { "label10", "lblVersionValue", "lblEncoderType", "rtbReading", "lblKFactor", "txtScaledOutputToPulseEvery" }.Select(screen.Text));
                 Assert.Equal(new[] { "Sample 5/8in Meter", "Sample Model A", "Gallon", "Gallon", "Per Minute", "1000", "9" },
                     new[] { "ddlMeterType", "ddlModel", "ddlUnit", "ddlRateUnit", "ddlRateTime", "ddlBillingUnits", "cbDials" }.Select(screen.Selected));
                 Assert.True(screen.Enabled("ddlUnit") && screen.Enabled("btnApply"));
@@ -63,6 +67,11 @@ namespace CalvaVo.FieldSoftware.Tests
                 Assert.Equal("00012", screen.Underlined("rtbReading"));
                 screen.Choose("cbDials", "6");
                 Assert.Equal("000123", screen.Text("rtbEncoderOutput"));
+
+                // Nine dials past the seven centre-line digits, all billed: the encoder shows them
+                // with the point.
+                screen.On(() => screen.Main.SetReading(123456, 10, 9, 4));
+                Assert.Equal("0001234.56", screen.Text("rtbEncoderOutput"));
             }
         }
 
@@ -70,6 +79,8 @@ namespace CalvaVo.FieldSoftware.Tests
         public void ApplyWritesTheThreeBlocksOrListsWhatIsMissing()
         {
             var register = new MemoryRegister();
+            // A register flag in the high nibble of the total decimal, which Apply keeps.
+            register.Blocks[3][12] |= 0x40;
             using (var screen = RegisterScreen.Open(register))
             {
                 screen.Press("btnRead")();
@@ -77,6 +88,7 @@ namespace CalvaVo.FieldSoftware.Tests
                 screen.Choose("ddlRateTime", "Per Hour");
                 screen.Press("btnApply")();
                 Assert.Equal(new byte[] { 3, 5, 6 }, register.Written);
+                Assert.Equal(0x43, register.Blocks[3][12]);
                 screen.Press("btnRead")();
                 Assert.Equal(new[] { "Cubic Feet", "Gallon", "Per Hour", "100" }, new[] { "ddlUnit", "ddlRateUnit", "ddlRateTime", "ddlBillingUnits" }.Select(screen.Selected));
 
@@ -89,6 +101,12 @@ namespace CalvaVo.FieldSoftware.Tests
                 apply();
                 Assert.Empty(register.Written);
             }
+
+            // A pulse every 500 gallons at 100 gal/min is 300 ms apart: 200 ms off after 100 ms on.
+            var output = new MainFormViewModel { Model = new MeterModel { TwentyMilliampSetpoint = 100 }, Unit = new UnitOfMeasure { Name = "Gallon", TestCircle = 10 } };
+            output.ScaledOutputQuantity = 500;
+            output.PulseWidth = 100;
+            Assert.Equal(200, output.CalculateScaledOutputOffTime());
         }
 
         [Fact]

@@ -53,6 +53,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister
 				// Blocks the calling thread until the dialog has returned; the result is read only
 				// after this wait.
 				waitHandle.WaitOne();
+				waitHandle.Close();
 
 				return result == DialogResult.OK;
 			}

@@ -515,7 +515,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
         /// </summary>
         private int CalculateMaxFlowPulsePeriod()
         {
-            int max = (int)((CalculateSacledOutputQuantity() / (this.CalculateTotalDecimal())) /
+            int max = (int)(((double)CalculateSacledOutputQuantity() / (this.CalculateTotalDecimal())) /
                       this.unitConversions[this.unit.Name](this.model.TwentyMilliampSetpoint) * 60000);
             return max;
         }
@@ -773,6 +773,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
             set
             {
                 Set(ref display6Digit, value, "ShouldNotDisplay6Digit");
+                OnPropertyChanged("Display6DigitChanged");
             }
         }
 
@@ -1151,7 +1152,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
             meterSource.RateInformation = (byte)(rate.RateInformation | unitValues[RateUnit.Name]);
             meterSource.RatePercentIncrement = this.CalculateRatePercentIncrement();
             meterSource.TotalDecimal &= 0xF0;
-            meterSource.TotalDecimal = ShouldNotDisplay6Digit ? (byte)(this.CalculateTotalDecimal() | 0x20) : (byte)(this.CalculateTotalDecimal() & ~0x20);
+            meterSource.TotalDecimal = ShouldNotDisplay6Digit ? (byte)(meterSource.TotalDecimal | this.CalculateTotalDecimal() | 0x20) : (byte)((meterSource.TotalDecimal | this.CalculateTotalDecimal()) & ~0x20);
             meterSource.TotalIncrement = this.CalculateTotalIncrement();
             meterSource.StatusBytes = default(uint);
             // Bits 16-23 hold the meter type model and bits 8-15 hold the total unit code,
@@ -1273,7 +1274,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
             PulseWidth = (int)Math.Round(def.ScaledOutputPulse / 32.768);
 
             assignedScaledOutputQuantity =
-                (int)(Math.Pow(10, 7 - CalculateTotalDecimal()) / def.ScaledOutputQuantity);
+                Math.Pow(10, 7 - CalculateTotalDecimal()) / def.ScaledOutputQuantity;
             // With the default option on, the field shows TestCircle / 10 in place of the device
             // value. The device value is kept in assignedScaledOutputQuantity.
             ScaledOutputQuantity = defaultScaledOutputQuantity ? unit.TestCircle / 10.0 : assignedScaledOutputQuantity;

@@ -539,7 +539,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
                 
             },null);
 
-            model.ShouldEnableEncoderFeatures = !model.OutputGroupBoxEnabled;
+            model.ShouldEnableEncoderFeatures = !locked && !model.OutputGroupBoxEnabled;
 
             // A locked device leaves editing and actions disabled and only reapplies the lock to
             // the view.
@@ -722,6 +722,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
 
             if (settings != null)
             {
+                settings.PropertyChanged -= OnSettingsPropertyChanged;
                 settings.Synchronizer = NullSynchronizer.Instance;
             }
 

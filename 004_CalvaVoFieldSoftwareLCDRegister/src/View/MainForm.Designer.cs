@@ -105,7 +105,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.View
       // 
       // btnRead
       // 
-      this.btnRead.AccessibleRole = System.Windows.Forms.AccessibleRole.IpAddress;
+      this.btnRead.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
       this.btnRead.DataBindings.Add(new System.Windows.Forms.Binding("Enabled", this.bsDataContext, "ReadEnabled", true, System.Windows.Forms.DataSourceUpdateMode.Never));
       resources.ApplyResources(this.btnRead, "btnRead");
       this.btnRead.Name = "btnRead";

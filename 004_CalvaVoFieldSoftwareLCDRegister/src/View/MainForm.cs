@@ -466,7 +466,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.View
         // Every encoder digit lies within the billed part, so the whole encoder value is
         // underlined.
         if (billingDigits > outputDigits)
-          rtbEncoderOutput.AppendText(encoderValue.Substring(0, outputDigits));
+          rtbEncoderOutput.AppendText(encoderValue);
         else
         {
           // Otherwise only the billed leading digits are underlined and the remaining encoder
