@@ -14,7 +14,7 @@ namespace CalvaVo.FieldSoftware.Tests
             var information = new ELCDRegisterCommunications(link).GetManufacturingInformation();
             Assert.Equal(new byte[] { 0x12 }, link.LastMessage);
             Assert.Equal(
-                "5 123456789 334455000000 12 24 4660 7 30",
+                "5 123456789 1122334455667788 12 24 4660 7 30",
                 string.Join(" ", information.LockLevel, information.SerialNumber, information.ManufacturingNumber.ToString("X"), information.ManufacturingWeek, information.ManufacturingYear, information.LifeTimer, information.ProductVersion, information.AlarmDays));
         }
 

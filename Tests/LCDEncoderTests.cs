@@ -41,7 +41,7 @@ namespace CalvaVo.FieldSoftware.Tests
         };
 
         [Theory]
-        [InlineData(0x12, Manufacturing, "LCDEncoderWith420 True 123456789 334455000000 12 24 4660 7 30")]
+        [InlineData(0x12, Manufacturing, "LCDEncoderWith420 True 123456789 1122334455667788 12 24 4660 7 30")]
         [InlineData(0x13, Configuration, "12345678 87654321 9876 1 2 3 4 5 6 A9000000 010203 90")]
         [InlineData(0x11, Reading, "1234567890123456 42 345678901")]
         [InlineData(0x15, Alarms, "513 1027 1541 2055 9 10 11 12")]
@@ -56,7 +56,7 @@ namespace CalvaVo.FieldSoftware.Tests
         }
 
         [Theory]
-        [InlineData(0x02, Manufacturing, "41 8967452301 0000005544330000 0C 18 3412 07 1E")]
+        [InlineData(0x02, Manufacturing, Manufacturing)]
         [InlineData(0x03, Configuration, Configuration)]
         [InlineData(0x01, Reading, Reading)]
         [InlineData(0x05, Alarms, Alarms)]

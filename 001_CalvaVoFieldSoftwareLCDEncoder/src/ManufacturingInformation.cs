@@ -23,9 +23,8 @@ namespace CalvaVo.FieldSoftware.LCDEncoder
             this.EncoderType = (LCD420EncoderTypes)(pieces & 0xFE);
             this.Locked = (pieces & 0x1) == 0x1;
             this.SerialNumber = data.ReadLittleEndianBCDSerialNumber((int)9);
-            // Only bytes 3 to 5 of the eight read are kept; the mask zeroes the rest, so
-            // 0x1122334455667788 becomes 0x0000334455000000.
-            this.ManufacturingNumber = data.ReadLittleEndianUInt64() & 0x0000FFFFFF000000;
+            // All eight bytes are kept, so WriteTo sends the number back as it was read.
+            this.ManufacturingNumber = data.ReadLittleEndianUInt64();
             this.ManufacturingWeek = (byte)data.ReadByte();
             this.ManufacturingYear = (byte)data.ReadByte();
             this.LifeTimer = data.ReadLittleEndianUInt16();
@@ -110,7 +109,7 @@ namespace CalvaVo.FieldSoftware.LCDEncoder
             // SerialNumber must parse as a decimal UInt64, so an empty, null or non-numeric value
             // throws before anything is sent.
             stream.WriteLittleEndianBCD(UInt64.Parse(SerialNumber), 9);
-            // Written as all eight bytes, so whatever the read mask zeroed is sent back as zeros.
+            // Written as all eight bytes.
             stream.WriteLittleEndian(ManufacturingNumber);
             stream.WriteByte(ManufacturingWeek);
             stream.WriteByte(ManufacturingYear);

@@ -16,9 +16,8 @@ namespace CalvaVo.FieldSoftware.LCDRegister
             this.LockLevel = (byte)data.ReadByte();
             // Nine BCD digits allow serials up to 999999999, which fits in a uint.
             this.SerialNumber = (uint)data.ReadLittleEndianBCDUInt32(9);
-            // Only bits 24 to 47 of the manufacturing number are kept. For example,
-            // 0x0000AABBCC112233 becomes 0x0000AABBCC000000.
-            this.ManufacturingNumber = data.ReadLittleEndianUInt64() & 0xffffff000000ul;
+            // All 64 bits are kept, so WriteTo sends the number back as it was read.
+            this.ManufacturingNumber = data.ReadLittleEndianUInt64();
             this.ManufacturingWeek = (byte)data.ReadByte();
             this.ManufacturingYear = (byte)data.ReadByte();
             this.LifeTimer = (ushort)data.ReadLittleEndianUInt16();
@@ -86,8 +85,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister
         {
             stream.WriteByte(this.LockLevel);
             stream.WriteLittleEndianBCD(this.SerialNumber, 9);
-            // All 64 bits of ManufacturingNumber are sent as they are, without the mask used when
-            // reading.
+            // All 64 bits of ManufacturingNumber are sent as they are.
             stream.WriteLittleEndian(this.ManufacturingNumber);
             stream.WriteByte(this.ManufacturingWeek);
             stream.WriteByte(this.ManufacturingYear);
