@@ -11,7 +11,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
 		private bool endOfLife;
 		private bool leakAlarm;
 		private bool noUsage;
-		private bool programed;
+		private bool programmed;
 		private bool reverseFlow;
 		private bool tamper;
 		private bool temperature;
@@ -81,8 +81,8 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
 
 		public bool Programmed
 		{
-			get { return this.programed; }
-			set { this.Set(ref this.programed, value, "Programmed"); }
+			get { return this.programmed; }
+			set { this.Set(ref this.programmed, value, "Programmed"); }
 		}
 
 		public bool ReverseFlow

@@ -11,7 +11,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
 	{
 		private bool cancelButtonEnable;
 		private bool cancelButtonVisible;
-		private bool closelButtonEnable;
+		private bool closeButtonEnable;
 		private bool closeButtonVisible;
 		private int progress;
 		private Color progressBarColor;
@@ -34,8 +34,8 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
 
 		public bool CloseButtonEnable
 		{
-			get { return this.closelButtonEnable; }
-			set { this.Set(ref this.closelButtonEnable, value, "CloseButtonEnable"); }
+			get { return this.closeButtonEnable; }
+			set { this.Set(ref this.closeButtonEnable, value, "CloseButtonEnable"); }
 		}
 
 		public bool CloseButtonVisible

@@ -515,7 +515,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
         /// </summary>
         private int CalculateMaxFlowPulsePeriod()
         {
-            int max = (int)(((double)CalculateSacledOutputQuantity() / (this.CalculateTotalDecimal())) /
+            int max = (int)(((double)CalculateScaledOutputQuantity() / (this.CalculateTotalDecimal())) /
                       this.unitConversions[this.unit.Name](this.model.TwentyMilliampSetpoint) * 60000);
             return max;
         }
@@ -657,7 +657,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
 
         /// <summary>
         /// Only zero is rejected, because the quantity is used as a divisor in
-        /// CalculateSacledOutputQuantity. Null counts as valid.
+        /// CalculateScaledOutputQuantity. Null counts as valid.
         /// </summary>
         public bool ScaledOutputQuantityValid
         {
@@ -714,7 +714,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
         /// and period. Example: 100 gal/min shown per hour with gallons gives 100 × 1.25 × 60 =
         /// 7500.
         /// </summary>
-        public int SetPointFirendlyMax
+        public int SetPointFriendlyMax
         {
             get
             {
@@ -725,7 +725,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
         /// <summary>
         /// Lower bound is 50% of the same figure. Example: 100 × 0.5 × 60 = 3000.
         /// </summary>
-        public int SetPointFirendlyMin
+        public int SetPointFriendlyMin
         {
             get
             {
@@ -739,8 +739,8 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
             {
                 // Null is accepted so an empty field is not flagged. Zero is rejected because
                 // CalculateSetPoint divides by this value.
-                return setPointFriendly == null || (setPointFriendly != 0 && setPointFriendly >= SetPointFirendlyMin &&
-                       setPointFriendly <= SetPointFirendlyMax);
+                return setPointFriendly == null || (setPointFriendly != 0 && setPointFriendly >= SetPointFriendlyMin &&
+                       setPointFriendly <= SetPointFriendlyMax);
             }
             set
             {
@@ -980,7 +980,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
         /// Pulses per scaled output unit at the total resolution. Example: decimal 5 gives 10^2 =
         /// 100, and a quantity of 0.1 gives 1000. SetOutputDefinition reverses this calculation.
         /// </summary>
-        private uint CalculateSacledOutputQuantity()
+        private uint CalculateScaledOutputQuantity()
         {
             var total = Math.Pow(10, 7 - this.CalculateTotalDecimal());
             return (uint)(total / this.scaledOutputQuantity);
@@ -1183,7 +1183,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
         {
             // Records what is being written so a later MarkFieldChanges compares against it.
             assignedScaledOutputQuantity = scaledOutputQuantity;
-            outputDef.ScaledOutputQuantity = this.CalculateSacledOutputQuantity();
+            outputDef.ScaledOutputQuantity = this.CalculateScaledOutputQuantity();
             // Converts the pulse width into counts at 32.768 counts per millisecond. Example: 100
             // ms gives 3276.8, stored as 3276 after the cast.
             var scaledOutputPulse = pulseWidth * 32.768;

@@ -20,7 +20,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
 		public ulong DisplayModel { get; set; }
 
 		[XmlAttribute(AttributeName = "displayModel")]
-		public string disaplyModelString
+		public string DisplayModelString
 		{
 			// Stored as uppercase hex without a prefix; for example, 255 is written as "FF" and
 			// read back as 255.

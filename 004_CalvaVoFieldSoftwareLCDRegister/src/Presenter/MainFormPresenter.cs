@@ -320,7 +320,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
             {
                 if (model.Show420 || model.Show420Scaled)
                     errors.Add(string.Format("The 20 mA Setting must be between {0} and {1}.",
-                        model.SetPointFirendlyMin, model.SetPointFirendlyMax));
+                        model.SetPointFriendlyMin, model.SetPointFriendlyMax));
             }
 
             if (!model.ScaledOutputQuantityValid && model.Show420Scaled)
