@@ -31,19 +31,19 @@ public class AlarmFormPresenter : BasePresenter
       // Disables the clear control so a second request cannot start while this one is in progress;
       // it is re-enabled after the attempt whatever the outcome.
       model.ClearEnable = false;
-      communications.AttemptAction(view, (coms, errorMessages) =>
+      communications.AttemptAction(view, (register, errorMessages) =>
       {
          // Starts from the full current configuration so that only the alarm bits change when it
          // is written back.
          var configuration = parentModel.PopulateAlarmConfiguration();
          configuration.Alarms = 0;
-         var response = coms.SetAlarmConfiguration(configuration);
+         var response = register.SetAlarmConfiguration(configuration);
 
          if (response == ProgramResponse.Success)
          {
             // Reads the configuration back from the register so both models show what the device
             // actually holds, not what was sent.
-            var updatedConfiguration = coms.GetAlarmConfiguration();
+            var updatedConfiguration = register.GetAlarmConfiguration();
             parentModel.SetAlarmConfiguration(updatedConfiguration);
             model.Update(updatedConfiguration.Alarms);
          }

@@ -98,16 +98,16 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
             this.model.ProgressBarColor = SystemColors.Highlight;
             // The last argument runs on failure and marks the run canceled, so the dialog closes
             // with Cancel.
-            this.endpointCommunications.AttemptAction(this.view, (coms, errorMessages) =>
+            this.endpointCommunications.AttemptAction(this.view, (endpoint, errorMessages) =>
             {
                 this.model.StatusMessage = Resources.Querying_Endpoint;
                 this.model.ProgressBarStyle = ProgressBarStyle.Marquee.ToString();
 
-                FirmwareVersion firmwareVersion = this.HandleTimeout(() => coms.GetFirmwareVersion());
+                FirmwareVersion firmwareVersion = this.HandleTimeout(() => endpoint.GetFirmwareVersion());
                 if (this.canceled)
                     return;
 
-                Status status = this.HandleTimeout(() => coms.GetExtendedStatus());
+                Status status = this.HandleTimeout(() => endpoint.GetExtendedStatus());
                 if (this.canceled)
                     return;
 
@@ -137,11 +137,11 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
                 {
                     // Mode and clock are read before bootloading so they can be put back if the
                     // bootload resets them.
-                    OperatingMode operatingMode = this.HandleTimeout(() => coms.GetOperatingMode());
+                    OperatingMode operatingMode = this.HandleTimeout(() => endpoint.GetOperatingMode());
                     if (this.canceled)
                         return;
 
-                    DateTime timeBeforeBootload = this.HandleTimeout(() => coms.GetCurrentTime());
+                    DateTime timeBeforeBootload = this.HandleTimeout(() => endpoint.GetCurrentTime());
                     if (this.canceled)
                         return;
                     // Measures time spent bootloading so the restored clock can be moved forward
@@ -154,7 +154,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
 
                     // Loops until the endpoint accepts bootload entry or the user cancels from
                     // either the timeout or the refusal prompt.
-                    while (!this.canceled && this.HandleTimeout(() => coms.BootloadEnter(this.parseFile.ByteCount, this.parseFile.Password, this.parseFile.Version, this.parseFile.CheckSum)) != SetResponse.OK)
+                    while (!this.canceled && this.HandleTimeout(() => endpoint.BootloadEnter(this.parseFile.ByteCount, this.parseFile.Password, this.parseFile.Version, this.parseFile.CheckSum)) != SetResponse.OK)
                         this.canceled = TextDialog.ShowOn(this.view, Resources.Unable_to_start_endPoint_upgrade, Resources.Do_you_want_to_retry, TextDialogButtons.RetryCancel) == DialogResult.Cancel;
 
                     if (this.canceled)
@@ -168,7 +168,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
                         byte[] block = this.parseFile.Blocks[i];
                         try
                         {
-                            if (coms.ProgramBlock(block) != SetResponse.OK)
+                            if (endpoint.ProgramBlock(block) != SetResponse.OK)
                             {
                                 this.canceled = TextDialog.ShowOn(this.view, Resources.A_problem_was_encountered, Resources.Retry_Block, TextDialogButtons.RetryCancel) == DialogResult.Cancel;
                                 if (!this.canceled)
@@ -190,7 +190,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
                     if (this.canceled)
                         return;
 
-                    DateTime currentTime = this.HandleTimeout(() => coms.GetCurrentTime());
+                    DateTime currentTime = this.HandleTimeout(() => endpoint.GetCurrentTime());
                     if (this.canceled)
                         return;
 
@@ -200,11 +200,11 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
                     {
                         // Restored time is the pre-bootload time plus elapsed time, e.g. 10:00:00
                         // plus 3 minutes 20 seconds gives 10:03:20.
-                        while (!this.canceled && this.HandleTimeout(() => { return coms.SetCurrentTime(timeBeforeBootload.Add(stopwatch.Elapsed)) != SetResponse.OK; }))
+                        while (!this.canceled && this.HandleTimeout(() => { return endpoint.SetCurrentTime(timeBeforeBootload.Add(stopwatch.Elapsed)) != SetResponse.OK; }))
                             this.canceled = TextDialog.ShowOn(this.view, Resources.Unable_to_restore_endpoint_time, Resources.Do_you_want_to_retry, TextDialogButtons.RetryCancel) == DialogResult.Cancel;
                         stopwatch.Stop();
 
-                        while (!this.canceled && this.HandleTimeout(() => coms.SetOperatingMode(operatingMode)) != SetResponse.OK)
+                        while (!this.canceled && this.HandleTimeout(() => endpoint.SetOperatingMode(operatingMode)) != SetResponse.OK)
                             this.canceled = TextDialog.ShowOn(this.view, Resources.Unable_to_restore_endpoint_radio_state, Resources.Do_you_want_to_retry, TextDialogButtons.RetryCancel) == DialogResult.Cancel;
 
                         if (this.canceled)
@@ -229,7 +229,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
                         // bits.
                         extendedStatus[1] = (byte)((extendedStatus[1] & 0xE0) | (byte)toSet);
                         status = new ELCDExtendedStatus(toSet, extendedStatus);
-                        while (!this.canceled && this.HandleTimeout(() => coms.SetExtendedStatus(status, Unit.Primary)) != SetResponse.OK)
+                        while (!this.canceled && this.HandleTimeout(() => endpoint.SetExtendedStatus(status, Unit.Primary)) != SetResponse.OK)
                             this.canceled = TextDialog.ShowOn(this.view, Resources.Unable_to_program_extended, Resources.Do_you_want_to_retry, TextDialogButtons.RetryCancel) == DialogResult.Cancel;
                         break;
                 }

@@ -60,9 +60,9 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
         /// </summary>
         private void AttemptActionEnsureSerialNumber(Action<ILCDEncoderCommunications, IList<string>> action, Action onError)
         {
-            communications.AttemptAction(view, (coms, errorMessages) =>
+            communications.AttemptAction(view, (register, errorMessages) =>
             {
-                var mi = coms.GetManufacturingInformation();
+                var mi = register.GetManufacturingInformation();
 
                 if (mi.SerialNumber != model.SerialNumber)
                 {
@@ -72,7 +72,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
                     return;
                 }
 
-                action(coms, errorMessages);
+                action(register, errorMessages);
             }, onError);
         }
 
@@ -181,12 +181,12 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
                 model.EditEnabled = false;
                 model.ReadEnabled = false;
 
-                AttemptActionEnsureSerialNumber((coms, errorMessages) =>
+                AttemptActionEnsureSerialNumber((register, errorMessages) =>
                 {
                     // A new, default reading is written to the device to clear it.
                     var reading = new MeterReading();
 
-                    var response = coms.SetMeterReading(reading);
+                    var response = register.SetMeterReading(reading);
 
                     if (response != ProgramResponse.Success)
                     {
@@ -357,11 +357,11 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
             {
                 // Manufacturing information is read again before programming so the model carries
                 // the serial number of the device actually written.
-                communications.AttemptAction(view, (coms, errorMessages) =>
+                communications.AttemptAction(view, (register, errorMessages) =>
                 {
                     try
                     {
-                        var mi = coms.GetManufacturingInformation();
+                        var mi = register.GetManufacturingInformation();
                         model.SetManufacturingInformation(mi);
 
 
@@ -371,7 +371,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
                         // Short-circuits: alarms are not written if the meter configuration fails,
                         // and outputs not if alarms fail. Each step returns false once any error
                         // message exists.
-                        if (ProgramMeterConfiguration(coms, errorMessages) && ProgramAlarmConfiguration(coms, errorMessages) && ProgramOutputConfiguration(coms, errorMessages))
+                        if (ProgramMeterConfiguration(register, errorMessages) && ProgramAlarmConfiguration(register, errorMessages) && ProgramOutputConfiguration(register, errorMessages))
                         {
                             // Field change markers are reset only after all three writes succeed.
                             model.MarkFieldChanges();
@@ -400,11 +400,11 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
             model.EditEnabled = false;
             model.ReadEnabled = false;
 
-            communications.AttemptAction(view, (coms, errorMessages) =>
+            communications.AttemptAction(view, (register, errorMessages) =>
             {
                 WriteLog(writer => writer.WriteLine("Reading Device"));
 
-                var mi = coms.GetManufacturingInformation();
+                var mi = register.GetManufacturingInformation();
 
                 // A scaled 4-20 encoder also counts as a 4-20 device.
                 model.Show420Scaled = (mi.EncoderType == LCD420EncoderTypes.LCDEncoderWith420Scaled);
@@ -413,19 +413,19 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
 
                 WriteLog(mi.AppendToLog);
 
-                var config = coms.GetMeterConfiguration();
+                var config = register.GetMeterConfiguration();
 
                 WriteLog(config.AppendToLog);
 
-                readingData = coms.GetMeterReading();
+                readingData = register.GetMeterReading();
 
                 WriteLog(readingData.AppendToLog);
 
-                var alarmConfig = coms.GetAlarmConfiguration();
+                var alarmConfig = register.GetAlarmConfiguration();
 
                 WriteLog(alarmConfig.AppendToLog);
 
-                var outputDef = coms.GetOutputDefinition();
+                var outputDef = register.GetOutputDefinition();
 
                 WriteLog(outputDef.AppendToLog);
 
@@ -526,12 +526,12 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
             model.EditEnabled = false;
             model.ReadEnabled = false;
 
-            communications.AttemptAction(view, (coms, errorMessages) =>
+            communications.AttemptAction(view, (register, errorMessages) =>
             {
 
                 WriteLog(writer => writer.WriteLine("Reading Alarms"));
 
-                var alarmConfig = coms.GetAlarmConfiguration();
+                var alarmConfig = register.GetAlarmConfiguration();
 
                 WriteLog(alarmConfig.AppendToLog);
 
@@ -570,11 +570,11 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
             });
         }
 
-        private bool ProgramAlarmConfiguration(ILCDEncoderCommunications coms, IList<string> errorMessages)
+        private bool ProgramAlarmConfiguration(ILCDEncoderCommunications register, IList<string> errorMessages)
         {
             var alarmConfig = model.PopulateAlarmConfiguration();
 
-            var response = coms.SetAlarmConfiguration(alarmConfig);
+            var response = register.SetAlarmConfiguration(alarmConfig);
 
             if (response != ProgramResponse.Success)
             {
@@ -589,7 +589,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
             return errorMessages.Count == 0;
         }
 
-        private bool ProgramMeterConfiguration(ILCDEncoderCommunications coms, IList<string> errorMessages)
+        private bool ProgramMeterConfiguration(ILCDEncoderCommunications register, IList<string> errorMessages)
         {
             // Storage mode is set before the configuration is built so it is included in what is
             // written.
@@ -597,7 +597,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
 
             var config = model.PopulateMeterConfiguration();
 
-            var response = coms.SetMeterConfiguration(config);
+            var response = register.SetMeterConfiguration(config);
 
             if (response != ProgramResponse.Success)
             {
@@ -612,11 +612,11 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
             return errorMessages.Count == 0;
         }
 
-        private bool ProgramOutputConfiguration(ILCDEncoderCommunications coms, IList<string> errorMessages)
+        private bool ProgramOutputConfiguration(ILCDEncoderCommunications register, IList<string> errorMessages)
         {
             var outputDef = model.PopulateOutputDefinition();
 
-            var response = coms.SetOutputDefinition(outputDef);
+            var response = register.SetOutputDefinition(outputDef);
 
             if (response != ProgramResponse.Success)
             {
