@@ -58,14 +58,14 @@ namespace CalvaVo.FieldSoftware.LCDRegister
                 // malformed file throws the first time it is requested.
                 configExp.For<ProgrammingParameters>().Use(() =>
                 {
-                    ProgrammingParameters moduleInfo = null;
+                    ProgrammingParameters programmingParameters = null;
                     using (var sr = new System.IO.StreamReader("ProgrammingParameters.xml"))
                     {
                         var xmlSerializer = new System.Xml.Serialization.XmlSerializer(typeof(ProgrammingParameters));
-                        moduleInfo = xmlSerializer.Deserialize(sr) as ProgrammingParameters;
+                        programmingParameters = xmlSerializer.Deserialize(sr) as ProgrammingParameters;
                         sr.Close();
                     }
-                    return moduleInfo;
+                    return programmingParameters;
                 }).Singleton();
 				// Falls back to default settings when the per-user file is missing or unreadable,
 				// because LoadFromFile returns null in those cases.

@@ -1222,13 +1222,13 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
                 {
                     return meter.Models.Any(model =>
                         {
-                            var mem = model.MeterTypeModel == meterTypeModel;
-                            if (mem)
+                            var matches = model.MeterTypeModel == meterTypeModel;
+                            if (matches)
                             {
                                 Model = model;
                             }
 
-                            return mem;
+                            return matches;
                         });
                 });
             if (meter == null)

@@ -35,7 +35,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
         // the view
         private IEndPointUpdaterForm view;
 
-        private ParseEndpointBootloaderFile parseFile;
+        private ParseEndpointBootloaderFile firmware;
         private Func<IOrionMeIRCommunications> endpointCommunications;
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
         // </summary>
         public void Update(ParseEndpointBootloaderFile firmware)
         {
-            this.parseFile = firmware;
+            this.firmware = firmware;
             this.model.Synchronizer = this.view;
             this.view.DataContext = this.model;
 
@@ -149,12 +149,12 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
                     Stopwatch stopwatch = Stopwatch.StartNew();
                     this.model.ProgressBarStyle = ProgressBarStyle.Blocks.ToString();
                     this.model.Progress = 0;
-                    this.model.TotalProgress = this.parseFile.Blocks.Count;
+                    this.model.TotalProgress = this.firmware.Blocks.Count;
                     this.model.StatusMessage = Resources.Updating_Endpoint;
 
                     // Loops until the endpoint accepts bootload entry or the user cancels from
                     // either the timeout or the refusal prompt.
-                    while (!this.canceled && this.HandleTimeout(() => endpoint.BootloadEnter(this.parseFile.ByteCount, this.parseFile.Password, this.parseFile.Version, this.parseFile.CheckSum)) != SetResponse.OK)
+                    while (!this.canceled && this.HandleTimeout(() => endpoint.BootloadEnter(this.firmware.ByteCount, this.firmware.Password, this.firmware.Version, this.firmware.CheckSum)) != SetResponse.OK)
                         this.canceled = TextDialog.ShowOn(this.view, Resources.Unable_to_start_endPoint_upgrade, Resources.Do_you_want_to_retry, TextDialogButtons.RetryCancel) == DialogResult.Cancel;
 
                     if (this.canceled)
@@ -163,9 +163,9 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
                     // A failed or timed-out block decrements i so the same block is retried;
                     // Progress counts blocks written, e.g. block index 4 done gives 5 of
                     // TotalProgress.
-                    for (int i = 0; i < this.parseFile.Blocks.Count && !this.canceled; i++)
+                    for (int i = 0; i < this.firmware.Blocks.Count && !this.canceled; i++)
                     {
-                        byte[] block = this.parseFile.Blocks[i];
+                        byte[] block = this.firmware.Blocks[i];
                         try
                         {
                             if (endpoint.ProgramBlock(block) != SetResponse.OK)

@@ -21,10 +21,10 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
     public class MainFormPresenter : BasePresenter
     {
         private IMainForm view;
-        private ProgrammingParameters data;
+        private ProgrammingParameters programmingParameters;
         private Func<ILCDEncoderCommunications> communications;
         private SplashViewModel splashViewModel;
-        private Func<AlarmFormPresenter> alarmFromPresenterFactory;
+        private Func<AlarmFormPresenter> alarmFormPresenterFactory;
 
         //data variables
         private MeterReading readingData;
@@ -32,17 +32,17 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
         private SettingsFormViewModel settings;
         private bool locked;
 
-        public MainFormPresenter(IMainForm view, ProgrammingParameters programmingParameters, Func<ILCDEncoderCommunications> communications, SettingsFormViewModel settings, SplashViewModel splashViewModel, Func<AlarmFormPresenter> alarmFromPresenterFactory)
+        public MainFormPresenter(IMainForm view, ProgrammingParameters programmingParameters, Func<ILCDEncoderCommunications> communications, SettingsFormViewModel settings, SplashViewModel splashViewModel, Func<AlarmFormPresenter> alarmFormPresenterFactory)
         {
             this.view = view;
-            this.data = programmingParameters;
+            this.programmingParameters = programmingParameters;
             this.communications = communications;
             this.settings = settings;
             this.splashViewModel = splashViewModel;
 
             model = new MainFormViewModel();
 
-            this.alarmFromPresenterFactory = alarmFromPresenterFactory;
+            this.alarmFormPresenterFactory = alarmFormPresenterFactory;
 
             Resources.Culture = Thread.CurrentThread.CurrentUICulture;
 
@@ -138,10 +138,10 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
         {
             // An empty meter at the top of the list acts as the "nothing selected" entry;
             // OnProgram rejects a meter with no name.
-            data.Meters.Insert(0, new Meter());
+            programmingParameters.Meters.Insert(0, new Meter());
             view.BillingUnitsDataSource = CreateBillingUnitsDataSource();
             view.ComPortDataSource = SerialPortExtensions.GetSerialPortNames();
-            view.MeterDataSource = data.Meters;
+            view.MeterDataSource = programmingParameters.Meters;
             view.ModelDataSource = null;
             view.RateUnitDataSource = null;
             view.UnitDataSource = null;
@@ -454,7 +454,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
                     {
                         // A stored configuration that does not match the parameter data is
                         // ignored, leaving the rest of the read to complete.
-                        model.SetMeterConfiguration(config, data);
+                        model.SetMeterConfiguration(config, programmingParameters);
 
                     }
                     catch (Exception)
@@ -563,9 +563,9 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Presenter
             view.Invoke(() =>
             {
                 // The alarm form presenter is disposed as soon as its dialog closes.
-                using (var qPresenter = alarmFromPresenterFactory())
+                using (var presenter = alarmFormPresenterFactory())
                 {
-                    qPresenter.Display(model);
+                    presenter.Display(model);
                 }
             });
         }

@@ -106,7 +106,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.View
 
       //Dials
       var dialsBinding = new System.Windows.Forms.Binding("SelectedValue", bsDataContext, "Dials", true, DataSourceUpdateMode.OnPropertyChanged);
-      cbDials.SelectionChangeCommitted += (sende, e) =>
+      cbDials.SelectionChangeCommitted += (sender, e) =>
       {
         dialsBinding.WriteValue();
       };
@@ -118,7 +118,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.View
 
       //Dampening
       var dampeningBinding = new System.Windows.Forms.Binding("SelectedValue", bsDataContext, "Dampening", true, DataSourceUpdateMode.OnPropertyChanged);
-      ddlDampening.SelectionChangeCommitted += (sende, e) =>
+      ddlDampening.SelectionChangeCommitted += (sender, e) =>
       {
         dampeningBinding.WriteValue();
       };
