@@ -42,14 +42,14 @@ namespace CalvaVo.FieldSoftware.LCDRegister
 				ManualResetEvent waitHandle = new ManualResetEvent(false);
 				// The dialog is built and shown on the UI thread through the synchronizer, while
 				// this caller blocks below until the user closes it.
-				synchronizer.Invoke((Action)(() =>
+				synchronizer.Invoke(() =>
 				{
 					using (PasswordDialog pwDialog = new PasswordDialog())
 					{
 						result = pwDialog.ShowDialog();
 						waitHandle.Set();
 					}
-				}));
+				});
 				// Blocks the calling thread until the dialog has returned; the result is read only
 				// after this wait.
 				waitHandle.WaitOne();

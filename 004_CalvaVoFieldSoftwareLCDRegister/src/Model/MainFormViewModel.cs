@@ -515,9 +515,8 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
         /// </summary>
         private int CalculateMaxFlowPulsePeriod()
         {
-            int max = (int)(((double)CalculateScaledOutputQuantity() / (this.CalculateTotalDecimal())) /
+            return (int)(((double)CalculateScaledOutputQuantity() / (this.CalculateTotalDecimal())) /
                       this.unitConversions[this.unit.Name](this.model.TwentyMilliampSetpoint) * 60000);
-            return max;
         }
 
         /// <summary>
@@ -1075,7 +1074,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
             OnPropertyChanged("Display6DigitChanged");
             previousBillingUnits = billingUnits;
             OnPropertyChanged("BillingUnitsChanged");
-            previousDampening = (int?)dampening;
+            previousDampening = dampening;
             OnPropertyChanged("DampeningChanged");
             previousMeter = meter;
             OnPropertyChanged("MeterChanged");
@@ -1186,8 +1185,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.Model
             outputDef.ScaledOutputQuantity = this.CalculateScaledOutputQuantity();
             // Converts the pulse width into counts at 32.768 counts per millisecond. Example: 100
             // ms gives 3276.8, stored as 3276 after the cast.
-            var scaledOutputPulse = pulseWidth * 32.768;
-            outputDef.ScaledOutputPulse = outputDef.ScaledOutputPulse = (ushort)scaledOutputPulse;
+            outputDef.ScaledOutputPulse = (ushort)(pulseWidth * 32.768);
             outputDef.ScaledOutputPulseTime = (ushort)(this.CalculateScaledOutputOffTime() * 32.768);
             outputDef.SetPoint = CalculateSetPoint();
             outputDef.FlowRate = CalculateMaxDisplayedFlowRate(Rate);
