@@ -526,7 +526,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister.View
       //Numeric
       if (e.KeyChar < '0' || e.KeyChar > '9')
         //backspace
-        if (e.KeyChar != (char)8)
+        if (e.KeyChar != (char)Keys.Back)
           //%
           if (e.KeyChar != '%')
             //'
