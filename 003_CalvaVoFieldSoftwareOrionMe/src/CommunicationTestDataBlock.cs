@@ -19,9 +19,9 @@ namespace CalvaVo.FieldSoftware.OrionMe
         {
             // 0xFF in every field marks an empty record, the same marker the stream constructor
             // checks for.
-            channel = (byte)0xFF;
-            gwRSSI = (byte)0xFF;
-            endpointRSSI = (byte)0xFF;
+            channel = 0xFF;
+            gwRSSI = 0xFF;
+            endpointRSSI = 0xFF;
 
             complete = false;
         }
@@ -39,9 +39,9 @@ namespace CalvaVo.FieldSoftware.OrionMe
             // A record counts as complete only if no field holds its all-ones empty marker.
             complete = 
                 timeStamp != UInt32.MaxValue &&
-                channel != (byte)0xFF &&
-                gwRSSI != (byte)0xFF &&
-                endpointRSSI != (byte)0xFF;
+                channel != 0xFF &&
+                gwRSSI != 0xFF &&
+                endpointRSSI != 0xFF;
         }
 
         public DateTime BlockDateTime

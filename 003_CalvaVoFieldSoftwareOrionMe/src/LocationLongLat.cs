@@ -275,7 +275,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
             }
             else if (lowNibble <= '9' && lowNibble >= '0')
             {
-                b = (byte)(b + (byte)(lowNibble - 0x30));
+                b = (byte)(b + (lowNibble - 0x30));
             }
         }
     }

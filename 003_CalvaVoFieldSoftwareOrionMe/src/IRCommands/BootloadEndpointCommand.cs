@@ -19,7 +19,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
         public SetResponse Enter(ushort fileSize, uint password, ushort version, uint fileChecksum)
         {
             OrionMeIRRequest request = new OrionMeIRRequest(comLayer);
-            request.MessageType = (byte)BootloadEnterCommand;
+            request.MessageType = BootloadEnterCommand;
             Stream writeStream = request.GetRequestStream();
             writeStream.WriteLittleEndian(fileSize);
             writeStream.WriteLittleEndian(password);
@@ -43,7 +43,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
         public SetResponse ProgramBlock(byte[] data)
         {
             OrionMeIRRequest request = new OrionMeIRRequest(comLayer);
-            request.MessageType = (byte)ProgramBlockCommand; 
+            request.MessageType = ProgramBlockCommand; 
             Stream writeStream = request.GetRequestStream();
             writeStream.Write(data, 0, data.Length);
 

@@ -11,8 +11,8 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
     public class OperatingModeCommand
     {
         /// <summary>
-        /// Kept as int, so each use casts to byte for the request and compares as int against the
-        /// reply.
+        /// Kept as int; the values fit the byte message type of the request, and each compares as
+        /// int against the reply.
         /// </summary>
         const int GetOperatingModeCommand = 0x1B;
         const int SetOperatingModeCommand = 0x1C;
@@ -26,7 +26,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
 
         public OperatingMode Get()
         {
-            IResponse rrs = new OrionMeIRRequest(comLayer) { MessageType = (byte)GetOperatingModeCommand }.GetResponse();
+            IResponse rrs = new OrionMeIRRequest(comLayer) { MessageType = GetOperatingModeCommand }.GetResponse();
 
             //verify
             if (rrs.MessageType != GetOperatingModeCommand)
@@ -37,7 +37,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
 
         public SetResponse Set(OperatingMode mode)
         {
-            OrionMeIRRequest rr = new OrionMeIRRequest(comLayer) { MessageType = (byte)SetOperatingModeCommand };
+            OrionMeIRRequest rr = new OrionMeIRRequest(comLayer) { MessageType = SetOperatingModeCommand };
             Stream s = rr.GetRequestStream();
             // The mode goes on the wire as its one-byte enum value.
             s.WriteByte((byte)mode);

@@ -28,7 +28,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
             var request = new OrionMeIRRequest(comLayer) { MessageType = GetRAMCommand };
 
             var requestStream = request.GetRequestStream();
-            requestStream.WriteByte((byte)(Byte)0);
+            requestStream.WriteByte(0);
             requestStream.WriteLittleEndian(address);
             var response = request.GetResponse();
 
@@ -52,7 +52,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
             var request = new OrionMeIRRequest(comLayer) { MessageType = GetRAMCommand };
 
             var requestStream = request.GetRequestStream();
-            requestStream.WriteByte((byte)(UInt16)1);
+            requestStream.WriteByte(1);
             requestStream.WriteLittleEndian(address);
             var response = request.GetResponse();
 
@@ -74,7 +74,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
 
             var request = new OrionMeIRRequest(comLayer) { MessageType = SetRAMCommand };
             var requestStream = request.GetRequestStream();
-            requestStream.WriteByte((byte)(Byte)0);
+            requestStream.WriteByte(0);
             requestStream.WriteByte(ramByte);
             var response = request.GetResponse();
             if (response.MessageType != SetRAMCommand)
@@ -86,7 +86,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
 
 
             // The reply byte is the endpoint's status code for the write.
-            return (SetResponse)(unchecked((int)responseStream.ReadByte()));
+            return (SetResponse)responseStream.ReadByte();
         }
 
 
@@ -99,7 +99,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
 
             var request = new OrionMeIRRequest(comLayer) { MessageType = SetRAMCommand };
             var requestStream = request.GetRequestStream();
-            requestStream.WriteByte((byte)(UInt16)1);
+            requestStream.WriteByte(1);
             requestStream.WriteLittleEndian(word);
             var response = request.GetResponse();
             if (response.MessageType != SetRAMCommand)
@@ -110,7 +110,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
             var responseStream = response.GetResponseStream();
 
 
-            return (SetResponse)(unchecked((int)responseStream.ReadByte()));
+            return (SetResponse)responseStream.ReadByte();
         }
 
     }

@@ -21,7 +21,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
 
         public RSSIandLinkData Get()
         {
-            OrionMeIRRequest rr = new OrionMeIRRequest(comLayer) { MessageType = (byte)GetRSSICommand };
+            OrionMeIRRequest rr = new OrionMeIRRequest(comLayer) { MessageType = GetRSSICommand };
 
             IResponse rrs = rr.GetResponse();
 

@@ -35,7 +35,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
 
 
             // An empty reply yields -1 from ReadByte, which becomes 255 here.
-            return unchecked((byte)responseStream.ReadByte());
+            return (byte)responseStream.ReadByte();
         }
 
         public SetResponse Set(byte temperature)
@@ -56,7 +56,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
 
 
             // The first reply byte is the endpoint's status code for the write.
-            return (SetResponse)(unchecked((int)responseStream.ReadByte()));
+            return (SetResponse)responseStream.ReadByte();
         }
     }
 }
