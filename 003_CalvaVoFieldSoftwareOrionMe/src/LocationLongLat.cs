@@ -119,14 +119,14 @@ namespace CalvaVo.FieldSoftware.OrionMe
         /// </summary>
         private bool checkForSet(byte[] buffer)
         {
-            bool isSet = true;
+            bool allUnset = true;
 
             for (int index = 0; index < SizeOfCoordinate; ++index)
             {
-                isSet = (isSet && buffer[index] == 0xAA);
+                allUnset = (allUnset && buffer[index] == 0xAA);
             }
 
-            return !isSet;
+            return !allUnset;
         }
 
         private char GetNextChar(byte b)

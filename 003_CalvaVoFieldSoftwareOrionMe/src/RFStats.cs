@@ -29,7 +29,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
             //LitteEndian uint CRC Errors
             crcErrCnt = responseStream.ReadLittleEndianUInt32();
             //LitteEndian uint False Lock
-            falseLLkCnt = responseStream.ReadLittleEndianUInt32();
+            falseLkCnt = responseStream.ReadLittleEndianUInt32();
         }
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
             stream.WriteLittleEndian(rxCounter);
             stream.WriteLittleEndian(syncErrCnt);
             stream.WriteLittleEndian(crcErrCnt);
-            stream.WriteLittleEndian(falseLLkCnt);
+            stream.WriteLittleEndian(falseLkCnt);
         }
 
         private uint txCounter;
@@ -51,7 +51,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
         private uint rxCounter;
         private uint syncErrCnt;
         private uint crcErrCnt;
-        private uint falseLLkCnt;
+        private uint falseLkCnt;
 
         public uint TXCounter
         {
@@ -85,8 +85,8 @@ namespace CalvaVo.FieldSoftware.OrionMe
 
         public uint FalseLkCnt
         {
-            get { return falseLLkCnt; }
-            set { falseLLkCnt = value; }
+            get { return falseLkCnt; }
+            set { falseLkCnt = value; }
         }
     }
 }

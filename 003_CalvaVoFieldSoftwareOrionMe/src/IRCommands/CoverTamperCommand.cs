@@ -52,7 +52,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
 		/// Sets the cover tamper flag
 		/// </summary>
 		/// <returns>Sets the current cover removal flag to the passed in value  0 = No tamper , 1 = Tamper</returns>
-		public SetResponse Set(byte PowerByte)
+		public SetResponse Set(byte tamperFlag)
 		{
 			OrionMeIRRequest request = new OrionMeIRRequest(comLayer);
 			request.MessageType = SetCoverRemovalCommand;
@@ -60,7 +60,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
 			// build command
 			Stream data = request.GetRequestStream();
 			// The payload is this single byte, sent as given with no range check.
-			data.WriteByte(PowerByte);
+			data.WriteByte(tamperFlag);
 
 			IResponse response = request.GetResponse();
 			if (response.MessageType != SetCoverRemovalCommand)
@@ -68,10 +68,10 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
 				throw new ApplicationException("Response message type mismatch expected 0x5a");
 			}
 			Stream responseData = response.GetResponseStream();
-			int data2 = responseData.ReadByte();
+			int setResponse = responseData.ReadByte();
 			// The status byte is cast directly, so values other than 0, 0xFE and 0xFF become
 			// unnamed SetResponse values.
-			return (SetResponse)data2;
+			return (SetResponse)setResponse;
 		}	
 	}
 }

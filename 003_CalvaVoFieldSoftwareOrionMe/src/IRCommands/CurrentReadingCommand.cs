@@ -74,9 +74,9 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
 			throw new ApplicationException("Response message type mismatch expected 0x10");
 		 }
 		 Stream responseData = response.GetResponseStream();
-		 int data2 = responseData.ReadByte();
+		 int setResponse = responseData.ReadByte();
 		 // The status byte is cast directly to SetResponse without range checking.
-		 return (SetResponse)data2;
+		 return (SetResponse)setResponse;
 		 
 	  }
 

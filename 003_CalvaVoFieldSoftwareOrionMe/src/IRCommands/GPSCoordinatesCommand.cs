@@ -73,10 +73,10 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
 			throw new ApplicationException("Response message type mismatch expected 0x1a");
 		 }
 		 Stream responseData = response.GetResponseStream();
-		 int data2 = responseData.ReadByte();
+		 int setResponse = responseData.ReadByte();
 		 // The status byte is cast directly; an empty stream gives -1, which is none of the named
 		 // values.
-		 return(SetResponse)data2;
+		 return(SetResponse)setResponse;
 	  }
    }
 }

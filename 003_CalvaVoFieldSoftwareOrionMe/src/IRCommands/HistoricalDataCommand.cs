@@ -64,7 +64,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
             var timeOfBlock = block.Reads[0].ReadingDate.Value - new DateTime(2000, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             body.WriteLittleEndian((UInt64)timeOfBlock.TotalSeconds);
 
-            var extractor = block.Reads[0];
+            var firstRead = block.Reads[0];
 
             // Value 28 bit value;
             // Bit 31 = Reverse Flow
@@ -73,11 +73,11 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
             // Bit 28 = Programming
             // below uses typecast to uint to prevent overiding negative sign
 
-            uint totalValue = extractor.RawReading & UInt32.MaxValue >> 4;
-            if (extractor.Programming) totalValue = totalValue + (1U << 28);
-            if (extractor.DeviceError) totalValue = totalValue + (1U << 29);
-            if (extractor.Tamper) totalValue = totalValue + (1U << 30);
-            if (extractor.ReverseFlow) totalValue = totalValue + (1U << 31);
+            uint totalValue = firstRead.RawReading & UInt32.MaxValue >> 4;
+            if (firstRead.Programming) totalValue = totalValue + (1U << 28);
+            if (firstRead.DeviceError) totalValue = totalValue + (1U << 29);
+            if (firstRead.Tamper) totalValue = totalValue + (1U << 30);
+            if (firstRead.ReverseFlow) totalValue = totalValue + (1U << 31);
 
             body.WriteLittleEndian(totalValue);
             // Later entries keep 20 bits of value, masked with (1 << 20) - 1 = 0xFFFFF, with flags

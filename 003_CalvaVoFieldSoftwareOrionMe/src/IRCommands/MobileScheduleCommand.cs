@@ -8,8 +8,8 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
     /// </summary>
     public class MobileScheduleCommand
     {
-        const byte GetMobileSchedul = 0x0d;
-        const byte SetMobileSchedul = 0x0e;
+        const byte GetMobileSchedule = 0x0d;
+        const byte SetMobileSchedule = 0x0e;
 
         private IRawCommunications comLayer;
 
@@ -21,11 +21,11 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
         public MobileScheduleData Get()
         {
             OrionMeIRRequest callData = new OrionMeIRRequest(comLayer);
-            callData.MessageType = GetMobileSchedul;
+            callData.MessageType = GetMobileSchedule;
             IResponse getResponse = callData.GetResponse();
             // A reply of another type means the exchange is out of step; throwing stops its
             // payload from being read as a schedule.
-            if (getResponse.MessageType != GetMobileSchedul)
+            if (getResponse.MessageType != GetMobileSchedule)
             {
                 throw new ApplicationException("Response message type mismatch expected 0x0d");
             }
@@ -41,13 +41,13 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
         public SetResponse Set(MobileScheduleData data)
         {
             OrionMeIRRequest callData = new OrionMeIRRequest(comLayer);
-            callData.MessageType = SetMobileSchedul;
+            callData.MessageType = SetMobileSchedule;
             System.IO.Stream request = callData.GetRequestStream();
             // Written in the same order Get reads them, interval then start.
             request.WriteLittleEndian(data.MobileInterval);
             request.WriteLittleEndian(data.MobileStart);
             IResponse getResponse = callData.GetResponse();
-            if (getResponse.MessageType != SetMobileSchedul)
+            if (getResponse.MessageType != SetMobileSchedule)
             {
                 throw new ApplicationException("Response message type mismatch expected 0x0e");
             }
