@@ -11,7 +11,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
     {
         public FlowRateResults() { }
         public FlowRateResults(Stream stream)
-            : this(stream, new DateTime(2000, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(stream.ReadLittleEndianUInt32()))
+            : this(stream, METime.MEStartDateTime.AddSeconds(stream.ReadLittleEndianUInt32()))
         {
 
         }

@@ -267,11 +267,11 @@ namespace CalvaVo.FieldSoftware.OrionMe
             //format low nibble
             if (lowNibble == '-')
             {
-                b = (byte)(b + (0xF));
+                b = (byte)(b + negative);
             }
             else if (lowNibble == '.')
             {
-                b = (byte)(b + (0xD));
+                b = (byte)(b + decimalPoint);
             }
             else if (lowNibble <= '9' && lowNibble >= '0')
             {

@@ -61,7 +61,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
 
             // The timestamp is whole seconds since 2000-01-01 UTC, taken from the first read. The
             // first read's date must not be null. For example, 2000-01-02 00:00 UTC gives 86400.
-            var timeOfBlock = block.Reads[0].ReadingDate.Value - new DateTime(2000, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            var timeOfBlock = block.Reads[0].ReadingDate.Value - METime.MEStartDateTime;
             body.WriteLittleEndian((UInt64)timeOfBlock.TotalSeconds);
 
             var firstRead = block.Reads[0];
