@@ -28,14 +28,12 @@ namespace CalvaVo.FieldSoftware.OrionMe
 
         public static DateTime SecondsToMETime(uint time)
         {
-            DateTime dt = METime.MEStartDateTime.AddSeconds(time);
-            return dt;
+            return METime.MEStartDateTime.AddSeconds(time);
         }
 
         public static DateTime SecondsToMEUTC(uint time)
         {
-            DateTime dt = METime.MEStartDateTime.AddSeconds(time);
-            return dt;
+            return METime.MEStartDateTime.AddSeconds(time);
         }
     }
 }

@@ -22,7 +22,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
         {
             OrionMeIRRequest callData = new OrionMeIRRequest(comLayer);
             callData.MessageType = GetFixedPowerLevelCommand;
-            System.IO.Stream response = callData.GetRequestStream();
+            callData.GetRequestStream();
             IResponse getResponse = callData.GetResponse();
             // A type mismatch throws instead of returning a level taken from an unrelated reply.
             if (getResponse.MessageType != GetFixedPowerLevelCommand)
@@ -32,8 +32,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
             System.IO.Stream responseStream = getResponse.GetResponseStream();
             // If the response is empty, ReadByte's -1 is cast to 255 here, so 255 can mean either
             // that level or no data.
-            byte Level = ((byte)responseStream.ReadByte());
-            return Level;
+            return (byte)responseStream.ReadByte();
         }
 
         public SetResponse Set(byte PowerByte)

@@ -40,9 +40,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
 
             Stream responseStream = response.GetResponseStream();
             //LittleEndian uint
-            uint ret = responseStream.ReadLittleEndianUInt32();
-
-            return ret;
+            return responseStream.ReadLittleEndianUInt32();
         }
     }
 }

@@ -29,8 +29,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.IRCommands
             }
             System.IO.Stream responseStream = getResponse.GetResponseStream();
             // Four bytes, least significant first; the unit is whatever the endpoint reports.
-            UInt32 time =  responseStream.ReadLittleEndianUInt32();
-            return time;
+            return responseStream.ReadLittleEndianUInt32();
         }
     }
 }
