@@ -16,7 +16,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
         {
             Stream s = new MemoryStream();
             // A 1000-byte preamble of zeros comes ahead of the 0x95 wake byte.
-            s.AddPadding((byte)0, 1000);
+            s.AddPadding(0, 1000);
             s.WriteByte(0x95);
             communications.Write(((MemoryStream)s).ToArray());
 
