@@ -9,15 +9,15 @@ namespace CalvaVo.FieldSoftware.LCDEncoder
     /// </summary>
     public class LCDEncoderCommunications : ILCDEncoderCommunications
     {
-        private ISuspendedCommunications coms;
+        private ISuspendedCommunications communications;
 
-        public LCDEncoderCommunications(ISuspendedCommunications coms)
+        public LCDEncoderCommunications(ISuspendedCommunications communications)
         {
-            this.coms = coms;
+            this.communications = communications;
             // Installs the LCD wake-up sender and a 1000 wake delay on the injected link,
             // replacing whatever the link had before.
-            this.coms.WakeupSender = new LCDWakeUpSender();
-            this.coms.WakeupDelay = 1000;
+            this.communications.WakeupSender = new LCDWakeUpSender();
+            this.communications.WakeupDelay = 1000;
         }
 
         ~LCDEncoderCommunications()
@@ -37,10 +37,10 @@ namespace CalvaVo.FieldSoftware.LCDEncoder
             {
                 if (disposing)
                 {
-                    coms.SafeDispose();
+                    communications.SafeDispose();
                     // Nulling the link makes any later Get or Set fail instead of using a released
                     // link.
-                    coms = null;
+                    communications = null;
                 }
 
                 Disposed = true;
@@ -49,67 +49,67 @@ namespace CalvaVo.FieldSoftware.LCDEncoder
 
         public AlarmConfiguration GetAlarmConfiguration()
         {
-            return new AlarmConfigurationCommand(coms).Get();
+            return new AlarmConfigurationCommand(communications).Get();
         }
 
         public ManufacturingInformation GetManufacturingInformation()
         {
-            return new ManufacturingInformationCommand(coms).Get();
+            return new ManufacturingInformationCommand(communications).Get();
         }
 
         public MeterConfiguration GetMeterConfiguration()
         {
-            return new MeterConfigurationCommand(coms).Get();
+            return new MeterConfigurationCommand(communications).Get();
         }
 
         public MeterReading GetMeterReading()
         {
-            return new MeterReadingCommand(coms).Get();
+            return new MeterReadingCommand(communications).Get();
         }
 
         public OutputDefinition GetOutputDefinition()
         {
-            return new OutputDefinitionCommand(coms).Get();
+            return new OutputDefinitionCommand(communications).Get();
         }
 
         public MagneticTamperSet GetMagneticTamperSet()
         {
-            return new MagneticTamperSetCommand(coms).Get();
+            return new MagneticTamperSetCommand(communications).Get();
         }
 
         public SensorLevels GetSensorLevel()
         {
-            return new SensorLevelCommand(coms).Get();
+            return new SensorLevelCommand(communications).Get();
         }
 
         public ProgramResponse SetAlarmConfiguration(AlarmConfiguration data)
         {
-            return new AlarmConfigurationCommand(coms).Set(data);
+            return new AlarmConfigurationCommand(communications).Set(data);
         }
 
         public ProgramResponse SetManufacturingInformation(ManufacturingInformation data)
         {
-            return new ManufacturingInformationCommand(coms).Set(data);
+            return new ManufacturingInformationCommand(communications).Set(data);
         }
 
         public ProgramResponse SetMeterConfiguration(MeterConfiguration data)
         {
-            return new MeterConfigurationCommand(coms).Set(data);
+            return new MeterConfigurationCommand(communications).Set(data);
         }
 
         public ProgramResponse SetMeterReading(MeterReading data)
         {
-            return new MeterReadingCommand(coms).Set(data);
+            return new MeterReadingCommand(communications).Set(data);
         }
 
         public ProgramResponse SetOutputDefinition(OutputDefinition data)
         {
-            return new OutputDefinitionCommand(coms).Set(data);
+            return new OutputDefinitionCommand(communications).Set(data);
         }
 
         public ProgramResponse SetMagneticTamperSet(MagneticTamperSet data)
         {
-            return new MagneticTamperSetCommand(coms).Set(data);
+            return new MagneticTamperSetCommand(communications).Set(data);
         }
 
         public void Dispose()
