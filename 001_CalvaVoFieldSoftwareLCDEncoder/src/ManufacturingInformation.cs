@@ -17,11 +17,11 @@ namespace CalvaVo.FieldSoftware.LCDEncoder
         {
             // The first byte packs two things: the encoder type in bits 1 to 7 and the lock flag
             // in bit 0.
-            var pieces = (byte)data.ReadByte();
+            var typeAndLock = (byte)data.ReadByte();
             // Masking with 0xFE drops the lock bit so the value matches the enum members, for
             // example 0x41 gives LCDEncoderWith420.
-            this.EncoderType = (LCD420EncoderTypes)(pieces & 0xFE);
-            this.Locked = (pieces & 0x1) == 0x1;
+            this.EncoderType = (LCD420EncoderTypes)(typeAndLock & 0xFE);
+            this.Locked = (typeAndLock & 0x1) == 0x1;
             this.SerialNumber = data.ReadLittleEndianBCDSerialNumber((int)9);
             // All eight bytes are kept, so WriteTo sends the number back as it was read.
             this.ManufacturingNumber = data.ReadLittleEndianUInt64();
