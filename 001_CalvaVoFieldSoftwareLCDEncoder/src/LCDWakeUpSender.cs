@@ -18,7 +18,7 @@ namespace CalvaVo.FieldSoftware.LCDEncoder
             communications.Write(data.ToArray());
             try
             {
-                var response = new IRResponse(new IRResponseReader(communications, (Byte)0x28).ReadResponse());
+                var response = new IRResponse(new IRResponseReader(communications, 0x28).ReadResponse());
                 return response.GetResponseStream().ReadByte() == 6;
             }
             catch (TimeoutException)

@@ -22,7 +22,7 @@ namespace CalvaVo.FieldSoftware.LCDEncoder
             // example 0x41 gives LCDEncoderWith420.
             this.EncoderType = (LCD420EncoderTypes)(typeAndLock & 0xFE);
             this.Locked = (typeAndLock & 0x1) == 0x1;
-            this.SerialNumber = data.ReadLittleEndianBCDSerialNumber((int)9);
+            this.SerialNumber = data.ReadLittleEndianBCDSerialNumber(9);
             // All eight bytes are kept, so WriteTo sends the number back as it was read.
             this.ManufacturingNumber = data.ReadLittleEndianUInt64();
             this.ManufacturingWeek = (byte)data.ReadByte();

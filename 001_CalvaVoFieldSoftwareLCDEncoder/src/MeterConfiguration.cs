@@ -16,10 +16,10 @@ namespace CalvaVo.FieldSoftware.LCDEncoder
         /// </summary>
         public MeterConfiguration(Stream stream)
         {
-            this.TotalIncrement = stream.ReadLittleEndianBCDUInt32((int)8);
-            this.RateIncrement = stream.ReadLittleEndianBCDUInt32((int)8);
+            this.TotalIncrement = stream.ReadLittleEndianBCDUInt32(8);
+            this.RateIncrement = stream.ReadLittleEndianBCDUInt32(8);
             // Four BCD digits reach at most 9999, so narrowing to ushort cannot overflow.
-            this.RatePercentIncrement = (ushort)stream.ReadLittleEndianBCDUInt32((int)4);
+            this.RatePercentIncrement = (ushort)stream.ReadLittleEndianBCDUInt32(4);
             this.RateInformation = (byte)stream.ReadByte();
             this.RateDecimal = (byte)stream.ReadByte();
             this.TotalDecimal = (byte)stream.ReadByte();
@@ -102,9 +102,9 @@ namespace CalvaVo.FieldSoftware.LCDEncoder
         {
             // Each BCD count is widened to UInt64 only because of the writer's signature; the
             // digit counts must match the reader, 8, 8 and 4.
-            stream.WriteLittleEndianBCD((UInt64)TotalIncrement, 8);
-            stream.WriteLittleEndianBCD((UInt64)RateIncrement, 8);
-            stream.WriteLittleEndianBCD((UInt64)RatePercentIncrement, 4);
+            stream.WriteLittleEndianBCD(TotalIncrement, 8);
+            stream.WriteLittleEndianBCD(RateIncrement, 8);
+            stream.WriteLittleEndianBCD(RatePercentIncrement, 4);
             stream.WriteByte(RateInformation);
             stream.WriteByte(RateDecimal);
             stream.WriteByte(TotalDecimal);

@@ -11,8 +11,8 @@ namespace CalvaVo.FieldSoftware.LCDEncoder
 
         public MeterReading(Stream stream)
         {
-            this.Reading = stream.ReadLittleEndianBCDUInt64((int)16);
-            this.ReverseReading = stream.ReadLittleEndianBCDUInt64((int)16);
+            this.Reading = stream.ReadLittleEndianBCDUInt64(16);
+            this.ReverseReading = stream.ReadLittleEndianBCDUInt64(16);
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace CalvaVo.FieldSoftware.LCDEncoder
         /// </summary>
         public OutputDefinition(Stream data)
         {
-            this.ScaledOutputQuantity = data.ReadLittleEndianBCDUInt32((int)8);
+            this.ScaledOutputQuantity = data.ReadLittleEndianBCDUInt32(8);
             this.ScaledOutputPulse = data.ReadLittleEndianUInt16();
             this.ScaledOutputPulseTime = data.ReadLittleEndianUInt16();
             this.SetPoint = data.ReadLittleEndianUInt16();
@@ -73,7 +73,7 @@ namespace CalvaVo.FieldSoftware.LCDEncoder
         /// </summary>
         public void WriteTo(Stream stream)
         {
-            stream.WriteLittleEndianBCD((UInt64)this.ScaledOutputQuantity, 8);
+            stream.WriteLittleEndianBCD(this.ScaledOutputQuantity, 8);
             stream.WriteLittleEndian(this.ScaledOutputPulse);
             stream.WriteLittleEndian(this.ScaledOutputPulseTime);
             stream.WriteLittleEndian(this.SetPoint);
