@@ -19,7 +19,7 @@ namespace CalvaVo.FieldSoftware.LCDEncoder
             try
             {
                 var response = new IRResponse(new IRResponseReader(communications, 0x28).ReadResponse());
-                return response.GetResponseStream().ReadByte() == 6;
+                return response.GetResponseStream().ReadByte() == (int)ProgramResponse.Success;
             }
             catch (TimeoutException)
             {
