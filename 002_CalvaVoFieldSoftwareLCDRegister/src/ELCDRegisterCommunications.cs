@@ -7,16 +7,16 @@ namespace CalvaVo.FieldSoftware.LCDRegister
     /// </summary>
     public class ELCDRegisterCommunications : IELCDRegisterCommunications
     {
-        private Communications.ISuspendedCommunications coms;
+        private Communications.ISuspendedCommunications communications;
 
         /// <summary>
         /// Installs the ELCD wake-up sender, so every request on this link wakes the register
         /// first. This replaces any sender set earlier.
         /// </summary>
-        public ELCDRegisterCommunications(Communications.ISuspendedCommunications coms)
+        public ELCDRegisterCommunications(Communications.ISuspendedCommunications communications)
         {
-            this.coms = coms;
-            this.coms.WakeupSender = new ELCDWakeUpSender();
+            this.communications = communications;
+            this.communications.WakeupSender = new ELCDWakeUpSender();
         }
 
         /// <summary>
@@ -40,8 +40,8 @@ namespace CalvaVo.FieldSoftware.LCDRegister
                 if (disposing)
                 {
                     // The link is disposed here, so this object owns the link it was given.
-                    this.coms.SafeDispose();
-                    this.coms = null;
+                    this.communications.SafeDispose();
+                    this.communications = null;
                 }
                 this.Disposed = true;
             }
@@ -49,32 +49,32 @@ namespace CalvaVo.FieldSoftware.LCDRegister
 
         public AlarmConfiguration GetAlarmConfiguration()
         {
-            return new AlarmConfigurationCommand(this.coms).Get();
+            return new AlarmConfigurationCommand(this.communications).Get();
         }
 
         public ManufacturingInformation GetManufacturingInformation()
         {
-            return new ManufacturingInformationCommand(this.coms).Get();
+            return new ManufacturingInformationCommand(this.communications).Get();
         }
 
         public MeterConfiguration GetMeterConfiguration()
         {
-            return new MeterConfigurationCommand(this.coms).Get();
+            return new MeterConfigurationCommand(this.communications).Get();
         }
 
         public MeterReading GetMeterReading()
         {
-            return new MeterReadingCommand(this.coms).Get();
+            return new MeterReadingCommand(this.communications).Get();
         }
 
         public OutputDefinition GetOutputDefinition()
         {
-            return new OutputDefinitionCommand(this.coms).Get();
+            return new OutputDefinitionCommand(this.communications).Get();
         }
 
         public MagneticTamperSet GetMagneticTamperSet()
         {
-            return new MagneticTamperSetCommand(this.coms).Get();
+            return new MagneticTamperSetCommand(this.communications).Get();
         }
 
         /// <summary>
@@ -82,37 +82,37 @@ namespace CalvaVo.FieldSoftware.LCDRegister
         /// </summary>
         public SensorLevels GetSensorLevel()
         {
-            return new SensorLevelCommand(this.coms).Get();
+            return new SensorLevelCommand(this.communications).Get();
         }
 
         public ProgramResponse SetAlarmConfiguration(AlarmConfiguration data)
         {
-            return new AlarmConfigurationCommand(this.coms).Set(data);
+            return new AlarmConfigurationCommand(this.communications).Set(data);
         }
 
         public ProgramResponse SetManufacturingInformation(ManufacturingInformation data)
         {
-            return new ManufacturingInformationCommand(this.coms).Set(data);
+            return new ManufacturingInformationCommand(this.communications).Set(data);
         }
 
         public ProgramResponse SetMeterConfiguration(MeterConfiguration data)
         {
-            return new MeterConfigurationCommand(this.coms).Set(data);
+            return new MeterConfigurationCommand(this.communications).Set(data);
         }
 
         public ProgramResponse SetMeterReading(MeterReading data)
         {
-            return new MeterReadingCommand(this.coms).Set(data);
+            return new MeterReadingCommand(this.communications).Set(data);
         }
 
         public ProgramResponse SetOutputDefinition(OutputDefinition data)
         {
-            return new OutputDefinitionCommand(this.coms).Set(data);
+            return new OutputDefinitionCommand(this.communications).Set(data);
         }
 
         public ProgramResponse SetMagneticTamperSet(MagneticTamperSet data)
         {
-            return new MagneticTamperSetCommand(this.coms).Set(data);
+            return new MagneticTamperSetCommand(this.communications).Set(data);
         }
 
         /// <summary>
