@@ -23,7 +23,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister
             this.SetPoint = (ushort)data.ReadLittleEndianUInt16();
             // FlowRate is the only 32-bit field, so it takes four bytes.
             this.FlowRate = (uint)data.ReadLittleEndianUInt32();
-            this.Dampering = (ushort)data.ReadLittleEndianUInt16();
+            this.Dampening = (ushort)data.ReadLittleEndianUInt16();
             this.Hysteresis = (ushort)data.ReadLittleEndianUInt16();
             this.SlowestMagnetTime = (ushort)data.ReadLittleEndianUInt16();
         }
@@ -43,7 +43,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister
         public uint FlowRate
         { get; set; }
 
-        public ushort Dampering
+        public ushort Dampening
         { get; set; }
 
         public ushort Hysteresis
@@ -79,7 +79,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister
             stream.WriteLittleEndian(this.ScaledOutputPulseTime);
             stream.WriteLittleEndian(this.SetPoint);
             stream.WriteLittleEndian(this.FlowRate);
-            stream.WriteLittleEndian(this.Dampering);
+            stream.WriteLittleEndian(this.Dampening);
             stream.WriteLittleEndian(this.Hysteresis);
             stream.WriteLittleEndian(this.SlowestMagnetTime);
         }
