@@ -16,10 +16,10 @@ namespace CalvaVo.FieldSoftware.LCDRegister
         /// </summary>
         public AlarmConfiguration(Stream stream)
         {
-            this.ReverseFlowThreshold = (ushort)stream.ReadLittleEndianUInt16();
-            this.LeakThreshold = (ushort)stream.ReadLittleEndianUInt16();
-            this.NoUsageThreshold = (ushort)stream.ReadLittleEndianUInt16();
-            this.NoUsageTime = (ushort)stream.ReadLittleEndianUInt16();
+            this.ReverseFlowThreshold = stream.ReadLittleEndianUInt16();
+            this.LeakThreshold = stream.ReadLittleEndianUInt16();
+            this.NoUsageThreshold = stream.ReadLittleEndianUInt16();
+            this.NoUsageTime = stream.ReadLittleEndianUInt16();
             // The three temperature bytes come straight after the 16-bit fields, with no padding
             // between them.
             this.TemperatureControl = (byte)stream.ReadByte();

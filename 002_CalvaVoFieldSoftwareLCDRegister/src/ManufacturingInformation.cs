@@ -15,12 +15,12 @@ namespace CalvaVo.FieldSoftware.LCDRegister
         {
             this.LockLevel = (byte)data.ReadByte();
             // Nine BCD digits allow serials up to 999999999, which fits in a uint.
-            this.SerialNumber = (uint)data.ReadLittleEndianBCDUInt32(9);
+            this.SerialNumber = data.ReadLittleEndianBCDUInt32(9);
             // All 64 bits are kept, so WriteTo sends the number back as it was read.
             this.ManufacturingNumber = data.ReadLittleEndianUInt64();
             this.ManufacturingWeek = (byte)data.ReadByte();
             this.ManufacturingYear = (byte)data.ReadByte();
-            this.LifeTimer = (ushort)data.ReadLittleEndianUInt16();
+            this.LifeTimer = data.ReadLittleEndianUInt16();
             this.ProductVersion = (byte)data.ReadByte();
             this.AlarmDays = (byte)data.ReadByte();
         }

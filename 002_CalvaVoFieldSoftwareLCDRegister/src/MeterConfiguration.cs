@@ -17,8 +17,8 @@ namespace CalvaVo.FieldSoftware.LCDRegister
         /// </summary>
         public MeterConfiguration(Stream stream)
         {
-            this.TotalIncrement = (uint)stream.ReadLittleEndianBCDUInt32(8);
-            this.RateIncrement = (uint)stream.ReadLittleEndianBCDUInt32(8);
+            this.TotalIncrement = stream.ReadLittleEndianBCDUInt32(8);
+            this.RateIncrement = stream.ReadLittleEndianBCDUInt32(8);
             // Four BCD digits cap this value at 9999, which fits in a ushort.
             this.RatePercentIncrement = (ushort)stream.ReadLittleEndianBCDUInt32(4);
             this.RateInformation = (byte)stream.ReadByte();
@@ -28,7 +28,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister
             this.ProgramWeek = (byte)stream.ReadByte();
             this.ProgramYear = (byte)stream.ReadByte();
             // The model is plain binary, not BCD.
-            this.DisplayModel = (ulong)stream.ReadLittleEndianUInt64();
+            this.DisplayModel = stream.ReadLittleEndianUInt64();
             // Only 24 bits are read here, so the top byte of StatusBytes is always zero after a
             // read.
             this.StatusBytes = stream.ReadLittleEndianUInt24();

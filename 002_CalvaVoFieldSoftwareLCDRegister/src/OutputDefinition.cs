@@ -17,15 +17,15 @@ namespace CalvaVo.FieldSoftware.LCDRegister
         public OutputDefinition(Stream data)
         {
             // Eight BCD digits cap the quantity at 99999999.
-            this.ScaledOutputQuantity = (uint)data.ReadLittleEndianBCDUInt32(8);
-            this.ScaledOutputPulse = (ushort)data.ReadLittleEndianUInt16();
-            this.ScaledOutputPulseTime = (ushort)data.ReadLittleEndianUInt16();
-            this.SetPoint = (ushort)data.ReadLittleEndianUInt16();
+            this.ScaledOutputQuantity = data.ReadLittleEndianBCDUInt32(8);
+            this.ScaledOutputPulse = data.ReadLittleEndianUInt16();
+            this.ScaledOutputPulseTime = data.ReadLittleEndianUInt16();
+            this.SetPoint = data.ReadLittleEndianUInt16();
             // FlowRate is the only 32-bit field, so it takes four bytes.
-            this.FlowRate = (uint)data.ReadLittleEndianUInt32();
-            this.Dampening = (ushort)data.ReadLittleEndianUInt16();
-            this.Hysteresis = (ushort)data.ReadLittleEndianUInt16();
-            this.SlowestMagnetTime = (ushort)data.ReadLittleEndianUInt16();
+            this.FlowRate = data.ReadLittleEndianUInt32();
+            this.Dampening = data.ReadLittleEndianUInt16();
+            this.Hysteresis = data.ReadLittleEndianUInt16();
+            this.SlowestMagnetTime = data.ReadLittleEndianUInt16();
         }
 
         public uint ScaledOutputQuantity
