@@ -20,11 +20,10 @@ namespace CalvaVo.FieldSoftware.LCDRegister
             {
                 // The reply is read with the same 0x28 value that ELCDRequest passes.
                 Communications.IRResponse response = new Communications.IRResponse(new Communications.IRResponseReader(communications, 0x28).ReadResponse());
-                Stream responseStream = response.GetResponseStream();
 
                 // The wake-up succeeds only when the first reply byte is 0x06. A timeout counts as
                 // failure, not as an exception.
-                return (responseStream.ReadByte() == 0x06);
+                return (response.GetResponseStream().ReadByte() == 0x06);
             }
             catch (TimeoutException) { return false; }
         }
