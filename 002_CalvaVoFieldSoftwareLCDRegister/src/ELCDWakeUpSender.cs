@@ -23,7 +23,7 @@ namespace CalvaVo.FieldSoftware.LCDRegister
 
                 // The wake-up succeeds only when the first reply byte is 0x06. A timeout counts as
                 // failure, not as an exception.
-                return (response.GetResponseStream().ReadByte() == 0x06);
+                return (response.GetResponseStream().ReadByte() == (int)ProgramResponse.Success);
             }
             catch (TimeoutException) { return false; }
         }
