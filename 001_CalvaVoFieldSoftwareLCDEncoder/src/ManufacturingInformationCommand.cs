@@ -33,7 +33,7 @@ namespace CalvaVo.FieldSoftware.LCDEncoder
 
         /// <summary>
         /// Programming uses type 0x02 and sends the full record, including the lock bit and the
-        /// masked manufacturing number.
+        /// full manufacturing number.
         /// </summary>
         public ProgramResponse Set(ManufacturingInformation data)
         {
