@@ -8,11 +8,11 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
     /// </summary>
     public class CalibrationCommand
     {
-        ITransceiverProtocol transComs;
+        ITransceiverProtocol protocol;
 
-        public CalibrationCommand(ITransceiverProtocol transComs)
+        public CalibrationCommand(ITransceiverProtocol protocol)
         {
-            this.transComs = transComs;
+            this.protocol = protocol;
         }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
 
             // The callback is registered before sending, so a fast reply cannot arrive before
             // anyone is listening.
-            transComs.RegisterAutoRemoveCallback(packet =>
+            protocol.RegisterAutoRemoveCallback(packet =>
             {
                 // A matching packet of another class reaches the callback as null.
                 callback(packet as CalibrationReceivedPacket);
@@ -66,7 +66,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
                      return packet.Source == serialNumber && packet.MessageType == 0x3C;
                  });
 
-            transComs.SendCommand(s.ToArray(), 0xfe);
+            protocol.SendCommand(s.ToArray(), 0xfe);
         }
 
         public CalibrationReceivedPacket Set(uint serialNumber, byte calibration)
@@ -103,7 +103,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
             s.WriteCheckSum();
             s.WriteByte(0x0D);
 
-            transComs.RegisterAutoRemoveCallback(packet =>
+            protocol.RegisterAutoRemoveCallback(packet =>
                 {
                     callback(packet as CalibrationReceivedPacket);
                 }, 
@@ -112,7 +112,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
                      return packet.Source == serialNumber && packet.MessageType == 0x3C;
                  });
 
-            transComs.SendCommand(s.ToArray(), 0xfe);
+            protocol.SendCommand(s.ToArray(), 0xfe);
         }
     }
 }

@@ -9,11 +9,11 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
     /// </summary>
     public class ExtendedStatusCommand
     {
-        private ITransceiverProtocol transComs;
+        private ITransceiverProtocol protocol;
 
-        public ExtendedStatusCommand(ITransceiverProtocol transComs)
+        public ExtendedStatusCommand(ITransceiverProtocol protocol)
         {
-            this.transComs = transComs;
+            this.protocol = protocol;
         }
 
         public void Get(UInt32 serialNumber, Action<ExtendedStatusReceivedPacket> callback)
@@ -31,7 +31,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
             stream.WriteCheckSum();
             stream.WriteByte(0x0d);
 
-            transComs.RegisterAutoRemoveCallback(
+            protocol.RegisterAutoRemoveCallback(
                 (packet) =>
                 {
                     callback(packet as ExtendedStatusReceivedPacket);
@@ -45,7 +45,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
                 }
                 );
 
-            transComs.SendCommand(stream.ToArray(), 0xfe);
+            protocol.SendCommand(stream.ToArray(), 0xfe);
         }
 
         public ExtendedStatusReceivedPacket Get(UInt32 serialNumber)

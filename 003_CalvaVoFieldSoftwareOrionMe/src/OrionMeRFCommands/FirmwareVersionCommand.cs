@@ -9,11 +9,11 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
     /// </summary>
     public class FirmwareVersionCommand
     {
-        private ITransceiverProtocol transComs;
+        private ITransceiverProtocol protocol;
 
-        public FirmwareVersionCommand(ITransceiverProtocol transComs)
+        public FirmwareVersionCommand(ITransceiverProtocol protocol)
         {
-            this.transComs = transComs;
+            this.protocol = protocol;
         }
 
         public void GetVersion(uint serialNumber, Action<FirmwareVersionReceivedPacket> callback)
@@ -33,7 +33,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
             stream.WriteByte(0x0D);
 
             // Registered before SendCommand so the reply cannot arrive before its handler exists.
-            this.transComs.RegisterAutoRemoveCallback(delegate(ParsedTransceiverReceivedPacket packet)
+            this.protocol.RegisterAutoRemoveCallback(delegate(ParsedTransceiverReceivedPacket packet)
             {
                 callback(packet as FirmwareVersionReceivedPacket);
             },
@@ -42,7 +42,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
                     return packet.Source == serialNumber && packet.MessageType == 0x0D;
                 });
 
-            this.transComs.SendCommand(stream.ToArray(), 254);
+            this.protocol.SendCommand(stream.ToArray(), 254);
         }
 
         public FirmwareVersionReceivedPacket GetVersion(uint serialNumber)

@@ -9,11 +9,11 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
     /// </summary>
     public class FixedConfigurationCommand
     {
-        private ITransceiverProtocol transComs;
+        private ITransceiverProtocol protocol;
 
-        public FixedConfigurationCommand(ITransceiverProtocol transComs)
+        public FixedConfigurationCommand(ITransceiverProtocol protocol)
         {
-            this.transComs = transComs;
+            this.protocol = protocol;
         }
 
         public FixedConfigurationReceivedPacket Get(uint serialNumber)
@@ -54,7 +54,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
 
             // The callback must be registered before sending, or a fast reply could arrive with
             // nothing to receive it.
-            this.transComs.RegisterAutoRemoveCallback(delegate(ParsedTransceiverReceivedPacket packet)
+            this.protocol.RegisterAutoRemoveCallback(delegate(ParsedTransceiverReceivedPacket packet)
             {
                 callback(packet as FixedConfigurationReceivedPacket);
             },
@@ -65,7 +65,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
                     return packet.Source == serialNumber && packet.MessageType == 0x07;
                 });
 
-            this.transComs.SendCommand(stream.ToArray(), 254);
+            this.protocol.SendCommand(stream.ToArray(), 254);
         }
 
         public FixedConfigurationReceivedPacket Set(uint serialNumber, FixedConfiguration configuration)
@@ -107,7 +107,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
             stream.WriteCheckSum();
             stream.WriteByte(0x0D);
 
-            this.transComs.RegisterAutoRemoveCallback(delegate(ParsedTransceiverReceivedPacket packet)
+            this.protocol.RegisterAutoRemoveCallback(delegate(ParsedTransceiverReceivedPacket packet)
             {
                 callback(packet as FixedConfigurationReceivedPacket);
             },
@@ -116,7 +116,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
                     return packet.Source == serialNumber && packet.MessageType == setCommand;
                 });
 
-            this.transComs.SendCommand(stream.ToArray(), 254);
+            this.protocol.SendCommand(stream.ToArray(), 254);
         }
     }
 }

@@ -10,11 +10,11 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
     /// </summary>
     public class FlowRateStudyCommand
     {
-        private ITransceiverProtocol protocal;
+        private ITransceiverProtocol protocol;
 
-        public FlowRateStudyCommand(ITransceiverProtocol protocal)
+        public FlowRateStudyCommand(ITransceiverProtocol protocol)
         {
-            this.protocal = protocal;
+            this.protocol = protocol;
         }
 
         /// <summary>
@@ -55,12 +55,12 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
             
             // Register before sending so a fast reply is not missed. Only a packet from this
             // serial number with message type 0x0F matches.
-            protocal.RegisterAutoRemoveCallback((packet) =>
+            protocol.RegisterAutoRemoveCallback((packet) =>
             {
                 callback.Invoke(packet as FlowRateResultsReceivedPacket);
             },
             packet => packet.Source == serialNumber && packet.MessageType == 0x0F);
-            protocal.SendCommand(framingStream.ToArray(), 0xFE);
+            protocol.SendCommand(framingStream.ToArray(), 0xFE);
         }
 
         /// <summary>
@@ -98,12 +98,12 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
             framingStream.WriteByte(0x0D);
 
             // The acknowledgement is recognised by message type 0x35 from the same serial number.
-            protocal.RegisterAutoRemoveCallback((packet) =>
+            protocol.RegisterAutoRemoveCallback((packet) =>
             {
                 callback.Invoke(packet as CommandAcknowledgeReceivedPacket);
             },
             packet => packet.Source == serialNumber && packet.MessageType == 0x35);
-            protocal.SendCommand(framingStream.ToArray(), 0xFE);
+            protocol.SendCommand(framingStream.ToArray(), 0xFE);
         }
     }
 }

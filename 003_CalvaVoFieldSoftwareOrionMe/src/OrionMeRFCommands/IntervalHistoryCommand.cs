@@ -7,11 +7,11 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
     /// </summary>
     public class IntervalHistoryCommand
     {
-        private ITransceiverProtocol protocal;
+        private ITransceiverProtocol protocol;
 
-        public IntervalHistoryCommand(ITransceiverProtocol protocal)
+        public IntervalHistoryCommand(ITransceiverProtocol protocol)
         {
-            this.protocal = protocal;
+            this.protocol = protocol;
         }
 
         /// <summary>
@@ -49,11 +49,11 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
 
             // The callback is registered before sending so a fast reply is not missed. It fires
             // once, for this serial only, on type 0x09 or 0x19.
-            this.protocal.RegisterAutoRemoveCallback(
+            this.protocol.RegisterAutoRemoveCallback(
                 (packet) => callback(packet as IntervalHistoryReceivedPacket),
                 (packet) => packet.Source == serialNumber && (packet.MessageType == 0x09 || packet.MessageType == 0x19)
             );
-            this.protocal.SendCommand(data, 0xFE);
+            this.protocol.SendCommand(data, 0xFE);
         }
 
     }

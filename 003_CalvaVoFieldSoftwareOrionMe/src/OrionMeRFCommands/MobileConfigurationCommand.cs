@@ -9,11 +9,11 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
     /// </summary>
     public class MobileConfigurationCommand
     {
-        private ITransceiverProtocol transComs;
+        private ITransceiverProtocol protocol;
 
-        public MobileConfigurationCommand(ITransceiverProtocol transComs)
+        public MobileConfigurationCommand(ITransceiverProtocol protocol)
         {
-            this.transComs = transComs;
+            this.protocol = protocol;
         }
 
         public MobileConfigurationReceivedPacket Get(uint serialNumber)
@@ -52,7 +52,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
 
             // Registered before sending, so an immediate reply is still caught. The handler
             // removes itself after the first match.
-            this.transComs.RegisterAutoRemoveCallback(delegate(ParsedTransceiverReceivedPacket packet)
+            this.protocol.RegisterAutoRemoveCallback(delegate(ParsedTransceiverReceivedPacket packet)
             {
                 callback(packet as MobileConfigurationReceivedPacket);
             },
@@ -61,7 +61,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
                     return packet.Source == serialNumber && packet.MessageType == 41;
                 });
 
-            this.transComs.SendCommand(stream.ToArray(), 254);
+            this.protocol.SendCommand(stream.ToArray(), 254);
         }
 
         public MobileConfigurationReceivedPacket Set(uint serialNumber, MobileConfiguration configuration)
@@ -98,7 +98,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
             stream.WriteCheckSum();
             stream.WriteByte(0x0D);
 
-            this.transComs.RegisterAutoRemoveCallback(delegate(ParsedTransceiverReceivedPacket packet)
+            this.protocol.RegisterAutoRemoveCallback(delegate(ParsedTransceiverReceivedPacket packet)
             {
                 callback(packet as MobileConfigurationReceivedPacket);
             },
@@ -109,7 +109,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
                     return packet.Source == serialNumber && packet.MessageType == 41;
                 });
 
-            this.transComs.SendCommand(stream.ToArray(), 254);
+            this.protocol.SendCommand(stream.ToArray(), 254);
         }
 
     }

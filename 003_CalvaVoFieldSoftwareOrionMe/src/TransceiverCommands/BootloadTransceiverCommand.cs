@@ -6,11 +6,11 @@ namespace CalvaVo.FieldSoftware.OrionMe.TransceiverCommands
     /// </summary>
     public class BootloadTransceiverCommand
     {
-        private ITransceiverProtocol transComs;
+        private ITransceiverProtocol protocol;
 
-        public BootloadTransceiverCommand(ITransceiverProtocol transComs)
+        public BootloadTransceiverCommand(ITransceiverProtocol protocol)
         {
-            this.transComs = transComs;
+            this.protocol = protocol;
         }
 
         public void Enter(ushort fileSize, uint password, ushort version, uint fileChecksum)
@@ -32,7 +32,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.TransceiverCommands
             stream.WriteCheckSum();
             stream.WriteByte(0x0D);
 
-            this.transComs.SendCommand(stream.ToArray(), 0x90);
+            this.protocol.SendCommand(stream.ToArray(), 0x90);
         }
 
         public void ProgramBlock(byte[] data)
@@ -52,7 +52,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.TransceiverCommands
             stream.WriteCheckSum();
             stream.WriteByte(0x0D);
 
-            this.transComs.SendCommand(stream.ToArray(), 0x93);
+            this.protocol.SendCommand(stream.ToArray(), 0x93);
         }
     }
 }

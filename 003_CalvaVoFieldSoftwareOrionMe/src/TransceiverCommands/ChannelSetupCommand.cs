@@ -7,11 +7,11 @@ namespace CalvaVo.FieldSoftware.OrionMe.TransceiverCommands
     /// </summary>
     public class ChannelSetupCommand
     {
-        private ITransceiverProtocol transComs;
+        private ITransceiverProtocol protocol;
 
-        public ChannelSetupCommand(ITransceiverProtocol transComs)
+        public ChannelSetupCommand(ITransceiverProtocol protocol)
         {
-            this.transComs = transComs;
+            this.protocol = protocol;
         }
 
         public void SetupChannels()
@@ -37,7 +37,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.TransceiverCommands
 
             // Blocks until a 0xfe acknowledgement and throws TimeoutException if none arrives
             // within 16 seconds.
-            transComs.SendCommand(stream.ToArray(), 0xfe);
+            protocol.SendCommand(stream.ToArray(), 0xfe);
         }
 
         public void SetupSpecificChannels(byte low, byte medium, byte high)
@@ -59,7 +59,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.TransceiverCommands
             stream.WriteCheckSum();
             stream.WriteByte(0x0d);
 
-            transComs.SendCommand(stream.ToArray(), 0xfe);
+            protocol.SendCommand(stream.ToArray(), 0xfe);
         }
     }
 }

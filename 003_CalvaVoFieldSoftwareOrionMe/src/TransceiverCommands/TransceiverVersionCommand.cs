@@ -11,11 +11,11 @@ namespace CalvaVo.FieldSoftware.OrionMe.TransceiverCommands
     /// </summary>
     public class TransceiverVersionCommand
     {
-        private ITransceiverProtocol transComs;
+        private ITransceiverProtocol protocol;
 
-        public TransceiverVersionCommand(ITransceiverProtocol transComs)
+        public TransceiverVersionCommand(ITransceiverProtocol protocol)
         {
-            this.transComs = transComs;
+            this.protocol = protocol;
         }
 
         public void GetVersion(Action<TransceiverFirmwareVersionReceivedPacket> callback)
@@ -30,7 +30,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.TransceiverCommands
 
             // The listener is registered before sending so a fast reply can't arrive with no one
             // waiting for it; it removes itself after the first packet of type 0xff.
-            transComs.RegisterAutoRemoveCallback(
+            protocol.RegisterAutoRemoveCallback(
                 (packet) =>
                 {
                     callback(packet as TransceiverFirmwareVersionReceivedPacket);
@@ -43,7 +43,7 @@ namespace CalvaVo.FieldSoftware.OrionMe.TransceiverCommands
 
             // SendCommand blocks until a 0xfe acknowledgement arrives and throws TimeoutException
             // if none comes, so this asynchronous overload can still throw.
-            transComs.SendCommand(stream.ToArray(), 0xfe);
+            protocol.SendCommand(stream.ToArray(), 0xfe);
         }
 
         public TransceiverFirmwareVersionReceivedPacket GetVersion()
