@@ -70,11 +70,11 @@ namespace CalvaVo.FieldSoftware.OrionMe
             this.rawData.Seek(0, SeekOrigin.End);
             this.rawData.Write(buffer, 0, buffer.Length);
 
-            bool needMoreData = true;
+            bool keepParsing = true;
 
             this.rawData.Position = curPos;
 
-            while (this.rawData.NotAtEnd() && needMoreData != false)
+            while (this.rawData.NotAtEnd() && keepParsing)
             {
                 if (this.pendingPacket == null)
                 {
@@ -101,7 +101,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
                     }
                     else
                     {
-                        needMoreData = false;
+                        keepParsing = false;
                     }
                 }
             }

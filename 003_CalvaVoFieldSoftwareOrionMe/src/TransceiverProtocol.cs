@@ -13,7 +13,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
     public class TransceiverProtocol : ITransceiverProtocol, IDisposable
     {
         private IRawCommunications communications;
-        private TransceiverPacketParser packerParser;
+        private TransceiverPacketParser packetParser;
 
         private object callbackLocker;
         private List<Reference<Action<ParsedTransceiverReceivedPacket>>> callbacks;
@@ -23,7 +23,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
             this.communications = communications;
             // The parser keeps partial frames between reads and calls OnPacketReceived once a
             // whole packet checks out.
-            this.packerParser = new TransceiverPacketParser(OnPacketReceived);
+            this.packetParser = new TransceiverPacketParser(OnPacketReceived);
 
             this.callbackLocker = new object();
             this.callbacks = new List<Reference<Action<ParsedTransceiverReceivedPacket>>>();
@@ -66,7 +66,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
 
         private void OnDataReceived(object sender, EventArgs<byte[]> e)
         {
-            packerParser.Process(e.Value);
+            packetParser.Process(e.Value);
         }
 
         protected virtual void OnPacketReceived(ParsedTransceiverReceivedPacket packet)
