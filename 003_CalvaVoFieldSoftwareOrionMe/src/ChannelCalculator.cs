@@ -55,12 +55,11 @@ namespace CalvaVo.FieldSoftware.OrionMe
                 timestamp1600 = d3 - new DateTime(2000, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             }
 
-            // The variable names do not follow the values here: slot 0 holds today's midnight,
-            // slot 1 the latest 08:00 and slot 2 the latest 16:00.
-            uint epoch1600 = (uint)utcMidnight.TotalSeconds;
+            // Slot 0 holds today's midnight, slot 1 the latest 08:00 and slot 2 the latest 16:00.
+            uint epoch0000 = (uint)utcMidnight.TotalSeconds;
             uint epoch0800 = (uint)timestamp0800.TotalSeconds;
-            uint epoch0000 = (uint)timestamp1600.TotalSeconds;
-            var epochs = new uint[] { epoch1600, epoch0800, epoch0000 };
+            uint epoch1600 = (uint)timestamp1600.TotalSeconds;
+            var epochs = new uint[] { epoch0000, epoch0800, epoch1600 };
             byte[] channels = new byte[3];
 
             for (byte i = 0; i <= 2; i++)
@@ -75,10 +74,10 @@ namespace CalvaVo.FieldSoftware.OrionMe
 
                 // Day number modulo 16 gives 0..15. For example, 100 days after 2000-01-01 at
                 // midnight gives 100 % 16 = 4.
-                value = (value / 86400U) % 16U; // Well use 16 as our daily channel allocation - 1 since 0 is reserved
+                value = (value / 86400U) % CHANNEL_GROUP_SIZE; // Well use 16 as our daily channel allocation - 1 since 0 is reserved
                 // Shifts the value into its own group: slot 0 gives 1..16, slot 1 gives 17..32 and
                 // slot 2 gives 33..48. Channel 0 is never produced.
-                value += 1U + (i * 16U);
+                value += 1U + (i * CHANNEL_GROUP_SIZE);
                 channels[i] = (byte)value;
             }
 
