@@ -56,8 +56,8 @@ namespace CalvaVo.FieldSoftware.OrionMe
             stream.WriteByte(0);
             stream.WriteByte(1);
             var reply = req.GetResponse();
-            var stream2 = reply.GetResponseStream();
-            byte data = (byte)stream2.ReadByte();
+            var responseStream = reply.GetResponseStream();
+            byte data = (byte)responseStream.ReadByte();
 
             OperatingMode mode = OperatingMode.Unknown;
 
@@ -126,8 +126,8 @@ namespace CalvaVo.FieldSoftware.OrionMe
             stream.WriteByte(0);
             stream.WriteByte(1);
             var reply = req.GetResponse();
-            var stream2 = reply.GetResponseStream();
-            return (byte)stream2.ReadByte();
+            var responseStream = reply.GetResponseStream();
+            return (byte)responseStream.ReadByte();
         }
 
         public byte GetReadingRatioNumerator()
@@ -139,8 +139,8 @@ namespace CalvaVo.FieldSoftware.OrionMe
             stream.WriteByte(0);
             stream.WriteByte(1);
             var reply = req.GetResponse();
-            var stream2 = reply.GetResponseStream();
-            return (byte)stream2.ReadByte();
+            var responseStream = reply.GetResponseStream();
+            return (byte)responseStream.ReadByte();
         }
 
         public uint GetReadingRollover()
@@ -152,8 +152,8 @@ namespace CalvaVo.FieldSoftware.OrionMe
             stream.WriteByte(0);
             stream.WriteByte(4);
             var reply = req.GetResponse();
-            var stream2 = reply.GetResponseStream();
-            var data = stream2.ReadLittleEndianUInt32();
+            var responseStream = reply.GetResponseStream();
+            var data = responseStream.ReadLittleEndianUInt32();
             return data;
         }
 
@@ -195,8 +195,8 @@ namespace CalvaVo.FieldSoftware.OrionMe
             stream.WriteByte(0);
             stream.WriteByte(1);
             var reply = req.GetResponse();
-            var stream2 = reply.GetResponseStream();
-            byte data = (byte)stream2.ReadByte();
+            var responseStream = reply.GetResponseStream();
+            byte data = (byte)responseStream.ReadByte();
 
             // Low three status bits equal to 2 mean ratio mode, which needs numerator, denominator
             // and four-byte rollover appended to reach the seven-byte layout Status.Parse expects.
@@ -326,9 +326,9 @@ namespace CalvaVo.FieldSoftware.OrionMe
             stream.WriteByte(1);
             stream.WriteByte(0);
             var reply = req.GetResponse();
-            var stream2 = reply.GetResponseStream();
-            stream2.Seek(1, SeekOrigin.Current);
-            ushort data = stream2.ReadLittleEndianUInt16();
+            var responseStream = reply.GetResponseStream();
+            responseStream.Seek(1, SeekOrigin.Current);
+            ushort data = responseStream.ReadLittleEndianUInt16();
             // Only the low 12 bits hold the interval.
             data = (ushort)(data & 0xfff);
             return data;
@@ -350,9 +350,9 @@ namespace CalvaVo.FieldSoftware.OrionMe
             stream.WriteByte(1);
             stream.WriteByte(0);
             var reply = req.GetResponse();
-            var stream2 = reply.GetResponseStream();
-            stream2.Seek(3, SeekOrigin.Current);
-            ushort data = stream2.ReadLittleEndianUInt16();
+            var responseStream = reply.GetResponseStream();
+            responseStream.Seek(3, SeekOrigin.Current);
+            ushort data = responseStream.ReadLittleEndianUInt16();
             return data;
         }
 
@@ -365,8 +365,8 @@ namespace CalvaVo.FieldSoftware.OrionMe
             stream.WriteByte(0);
             stream.WriteByte(1);
             var reply = req.GetResponse();
-            var stream2 = reply.GetResponseStream();
-            int data = stream2.ReadByte();
+            var responseStream = reply.GetResponseStream();
+            int data = responseStream.ReadByte();
             return !(data == 0);
         }
 
@@ -397,8 +397,8 @@ namespace CalvaVo.FieldSoftware.OrionMe
                 {
                     try
                     {
-                        var simpleOne = new OrionCeVariableIRResponseReader(this.comLayer, 120);
-                        var result = simpleOne.ReadResponse();
+                        var reader = new OrionCeVariableIRResponseReader(this.comLayer, 120);
+                        var result = reader.ReadResponse();
                         if (OrionCeIRCommunications.GetProfileCRCCheck(result))
                         {
                             CeProfileFrame frame = new CeProfileFrame();
@@ -465,8 +465,8 @@ namespace CalvaVo.FieldSoftware.OrionMe
                     int readTotalInFrame = frame.Length;
                     while (readTotalInFrame > 0)
                     {
-                        var simpleOne = new OrionCeVariableIRResponseReader(this.comLayer, 120);
-                        var result = simpleOne.ReadResponse();
+                        var reader = new OrionCeVariableIRResponseReader(this.comLayer, 120);
+                        var result = reader.ReadResponse();
                         if (OrionCeIRCommunications.GetProfileCRCCheck(result))
                         {
                             currentRead = this.GetProfileStartingReadInFrame(result);
@@ -495,9 +495,9 @@ namespace CalvaVo.FieldSoftware.OrionMe
         public ushort GetProfileStartingReadInFrame(byte[] buffer)
         {
             // Bytes 3 and 4 hold the frame's starting read number, little-endian.
-            ushort cT63 = buffer[4];
-            ushort cT62 = buffer[3];
-            ushort fieldValue = (ushort)((cT63 << 8) | cT62);
+            ushort highByte = buffer[4];
+            ushort lowByte = buffer[3];
+            ushort fieldValue = (ushort)((highByte << 8) | lowByte);
             return fieldValue;
         }
 
@@ -507,13 +507,13 @@ namespace CalvaVo.FieldSoftware.OrionMe
         /// </summary>
         public static bool GetProfileCRCCheck(byte[] buffer)
         {
-            ushort cT61 = buffer[0];
-            ushort cT60 = buffer[1];
-            ushort fieldValue = (ushort)((cT61 << 8) | cT60);
+            ushort crcHigh = buffer[0];
+            ushort crcLow = buffer[1];
+            ushort expectedCrc = (ushort)((crcHigh << 8) | crcLow);
             CRC16 crc = new CRC16(0x3d65, 0x0, 0xFFFF); //16 bit checksum
             byte[] hashBytes = crc.ComputeHash(buffer, 2, buffer.Length - 2);
-            ushort fieldValueCRC = (ushort)((hashBytes[1] << 8) | hashBytes[0]);
-            return fieldValueCRC == fieldValue;
+            ushort computedCrc = (ushort)((hashBytes[1] << 8) | hashBytes[0]);
+            return computedCrc == expectedCrc;
         }
 
         public bool GetProfileFWBug()
@@ -525,8 +525,8 @@ namespace CalvaVo.FieldSoftware.OrionMe
             stream.WriteByte(0);
             stream.WriteByte(2);
             var reply = req.GetResponse();
-            var stream2 = reply.GetResponseStream();
-            ushort option1 = stream2.ReadLittleEndianUInt16();
+            var responseStream = reply.GetResponseStream();
+            ushort option1 = responseStream.ReadLittleEndianUInt16();
 
             req = new OrionCeIRRequest(this.comLayer, 8) { MessageType = 0x08 };
             stream = req.GetRequestStream();
@@ -535,10 +535,10 @@ namespace CalvaVo.FieldSoftware.OrionMe
             stream.WriteByte(0);
             stream.WriteByte(6);
             reply = req.GetResponse();
-            stream2 = reply.GetResponseStream();
-            byte testFirst = (byte)stream2.ReadByte();
-            stream2.Seek(5, SeekOrigin.Current);
-            byte testLast = (byte)stream2.ReadByte();
+            responseStream = reply.GetResponseStream();
+            byte testFirst = (byte)responseStream.ReadByte();
+            responseStream.Seek(5, SeekOrigin.Current);
+            byte testLast = (byte)responseStream.ReadByte();
             //then data above & 0x0200 and below & 0x0c00 for profiling Ce profiling bug
             bool isItBuggy = ((option1 & 0x0200) == 0x0200) && ((option1 & 0x0c00) > 0);
             return isItBuggy;
@@ -557,8 +557,8 @@ namespace CalvaVo.FieldSoftware.OrionMe
                 stream.WriteLittleEndian(startingRead);
                 stream.WriteLittleEndian(readsToGet);
                 var reply = req.GetResponse();
-                var stream2 = reply.GetResponseStream();
-                return stream2;
+                var responseStream = reply.GetResponseStream();
+                return responseStream;
             }
             catch (Exception)
             {
@@ -582,7 +582,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
             int totalReading = 0;
             DateTime timestamp;
             uint currentData = 0;
-            uint negativeBadge = 0;
+            uint negativeDelta = 0;
             bool tamper = false;
             bool leak = false;
             bool deviceError = false;
@@ -636,11 +636,11 @@ namespace CalvaVo.FieldSoftware.OrionMe
                     // magnitude, e.g. 0xFFFFF gives 1.
                     if ((currentData & 0x80000) == 0x80000)
                     {
-                        negativeBadge = currentData & 0xFFFFF;
-                        negativeBadge = negativeBadge | 0xfff00000;
-                        negativeBadge = ~negativeBadge;
-                        negativeBadge = negativeBadge + 1;
-                        totalReading -= (int)negativeBadge;
+                        negativeDelta = currentData & 0xFFFFF;
+                        negativeDelta = negativeDelta | 0xfff00000;
+                        negativeDelta = ~negativeDelta;
+                        negativeDelta = negativeDelta + 1;
+                        totalReading -= (int)negativeDelta;
                     }
                     else
                     {
