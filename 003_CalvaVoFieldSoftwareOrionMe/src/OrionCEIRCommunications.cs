@@ -153,8 +153,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
             stream.WriteByte(4);
             var reply = req.GetResponse();
             var responseStream = reply.GetResponseStream();
-            var data = responseStream.ReadLittleEndianUInt32();
-            return data;
+            return responseStream.ReadLittleEndianUInt32();
         }
 
         public uint GetSerialNumber(EndpointType endpointType)
@@ -352,8 +351,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
             var reply = req.GetResponse();
             var responseStream = reply.GetResponseStream();
             responseStream.Seek(3, SeekOrigin.Current);
-            ushort data = responseStream.ReadLittleEndianUInt16();
-            return data;
+            return responseStream.ReadLittleEndianUInt16();
         }
 
         public bool GetProfilingAbility()
@@ -450,9 +448,8 @@ namespace CalvaVo.FieldSoftware.OrionMe
 
             //Now that the main portion of the frame is download all CRC bad will marked as such, we will download them again.
             //We will try no more than 5 times over the entire dataset to resync from CRC borders.
-            var commFrames = from framed in frames let flaf = framed select flaf;
             // Lazy query, so every evaluation reflects the current CRC flags after retries.
-            var crcBadFrames = from framed in commFrames where !framed.CRC select framed;
+            var crcBadFrames = from framed in frames where !framed.CRC select framed;
             int retryAmount = 5;
             bool goodCheck = false;
             // Up to five passes re-request each bad frame by its starting read and length.
@@ -497,8 +494,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
             // Bytes 3 and 4 hold the frame's starting read number, little-endian.
             ushort highByte = buffer[4];
             ushort lowByte = buffer[3];
-            ushort fieldValue = (ushort)((highByte << 8) | lowByte);
-            return fieldValue;
+            return (ushort)((highByte << 8) | lowByte);
         }
 
         /// <summary>
@@ -540,8 +536,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
             responseStream.Seek(5, SeekOrigin.Current);
             byte testLast = (byte)responseStream.ReadByte();
             //then data above & 0x0200 and below & 0x0c00 for profiling Ce profiling bug
-            bool isItBuggy = ((option1 & 0x0200) == 0x0200) && ((option1 & 0x0c00) > 0);
-            return isItBuggy;
+            return ((option1 & 0x0200) == 0x0200) && ((option1 & 0x0c00) > 0);
         }
 
         /// <summary>
@@ -557,8 +552,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
                 stream.WriteLittleEndian(startingRead);
                 stream.WriteLittleEndian(readsToGet);
                 var reply = req.GetResponse();
-                var responseStream = reply.GetResponseStream();
-                return responseStream;
+                return reply.GetResponseStream();
             }
             catch (Exception)
             {
@@ -572,8 +566,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
         {
             // Byte 2 is the frame byte count; six header bytes hold the base read and each later
             // read takes three bytes, e.g. a value of 18 gives (18 - 6) / 3 + 1 = 5 reads.
-            int calculatedLength = (buffer[2] - 6) / 3 + 1;
-            return calculatedLength;
+            return (buffer[2] - 6) / 3 + 1;
         }
 
         private IEnumerable<OrionProfileRead> ParseCeProfileFrame(byte[] buffer, int interval, DateTime readingDateTimeStart, int rollOver)
