@@ -55,8 +55,8 @@ namespace CalvaVo.FieldSoftware.OrionMe
             for (int index = 0; ibStart < array.Length && index < cbSize; ibStart++, index++)
             {
                 // Index = high byte of the CRC XOR the next data byte.
-                byte tableIndex = (byte)((byte)(runningCrc >> 8) ^ array[ibStart]);
-                runningCrc = (ushort)(precomputedTable[tableIndex] ^ (ushort)(runningCrc << 8));
+                byte tableIndex = (byte)((runningCrc >> 8) ^ array[ibStart]);
+                runningCrc = (ushort)(precomputedTable[tableIndex] ^ (runningCrc << 8));
             }
         }
 

@@ -14,7 +14,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
         /// </summary>
         protected ExtendedStatusReceivedPacket(MeTransceiverFramingPacket rawPacket, bool readRssi, ExtendedStatusReceivedPacket other) : base(rawPacket)
         {
-            Stream stream = (Stream)rawPacket.Payload;
+            Stream stream = rawPacket.Payload;
             byte[] data = new byte[10];
             stream.Read(data, 0, data.Length);
 

@@ -18,7 +18,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
             // RSSI and LQI.
             if (readTail)
             {
-                Stream stream = (Stream)rawPacket.Payload;
+                Stream stream = rawPacket.Payload;
                 this.ProductCode = (byte)stream.ReadByte();
                 this.FunctionalCodeType = (byte)stream.ReadByte();
 

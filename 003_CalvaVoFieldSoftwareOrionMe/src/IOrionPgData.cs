@@ -246,7 +246,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
 					uint startReadAndStatusMask = stream.ReadLittleEndianUInt32();
 					// Only the first entry gets a FullReading here; the later entries hold just 20
 					// bits until FormatFullReadings runs.
-					read.FullReading = read.RawReading = startReadAndStatusMask & (uint)0X0FFFFFFF;
+					read.FullReading = read.RawReading = startReadAndStatusMask & 0X0FFFFFFF;
 					statusMask = startReadAndStatusMask >> 28;
 				}
 				else
@@ -255,7 +255,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
 					// DeviceError plus ReverseFlow.
 					uint reading = stream.ReadLittleEndianUInt24();
 
-					read.RawReading = reading & (uint)0x0FFFFF;
+					read.RawReading = reading & 0x0FFFFF;
 					statusMask = reading >> 20;
 				}
 				read.Programming = (statusMask & 1) == 1;
@@ -293,7 +293,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
 				{
 					// The first read already holds the full reading and anchors the chain; each
 					// later read is rebuilt from the one before it, so order matters.
-					firstComparisonReading = (uint)read.RawReading;
+					firstComparisonReading = read.RawReading;
 					time = read.ReadingDate;	// load first time value of packet
 				}
 				else

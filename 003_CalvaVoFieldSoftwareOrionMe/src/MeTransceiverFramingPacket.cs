@@ -75,7 +75,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
             rawData.WriteByte(RSSI);
 
             // the checksum covers everything before the checksum byte
-            CalculatedChecksum = (byte)rawData.CheckSum;
+            CalculatedChecksum = rawData.CheckSum;
             Checksum = (byte)stream.ReadByte();
             rawData.WriteByte(Checksum);
 

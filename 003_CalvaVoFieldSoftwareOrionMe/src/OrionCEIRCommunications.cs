@@ -598,7 +598,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
 
             // Each read is stamped interval times its read number minutes before the download
             // start.
-            timestamp = readingDateTimeStart.Subtract(new TimeSpan(0, (int)((interval) * nextReadIncrement), 0));
+            timestamp = readingDateTimeStart.Subtract(new TimeSpan(0, interval * nextReadIncrement, 0));
             orionProfileRead = new OrionProfileRead() { Read = (uint)totalReading, TimeStamp = timestamp, Tamper = tamper, Leak = leak, ReverseFlow = false, DeviceError = deviceError };
 
             IList<OrionProfileRead> profileReads = new List<OrionProfileRead>();
@@ -619,7 +619,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
                 // 0xFFFFFF marks a missing read; it is stored as uint.MaxValue with Valid false
                 // and does not change the running total.
                 isReadingValid = !(currentData == 0xFFFFFF);
-                timestamp = readingDateTimeStart.Subtract(new TimeSpan(0, (int)((interval) * nextReadIncrement), 0));
+                timestamp = readingDateTimeStart.Subtract(new TimeSpan(0, interval * nextReadIncrement, 0));
                 if (isReadingValid)
                 {
                     data = (byte)((currentData >> 16) & 0xf0);
@@ -683,7 +683,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
             {
                 if (disposing)
                 {
-                    ((IDisposable)this.comLayer).SafeDispose();
+                    this.comLayer.SafeDispose();
                     this.comLayer = null;
                 }
 

@@ -12,7 +12,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
         public OrionProfileRead()
         {
             Valid = true;
-            Read = (UInt32)0;
+            Read = 0;
             TimeStamp = DateTime.UtcNow;
             Tamper = false;
             Leak = false;
