@@ -284,7 +284,7 @@ namespace CalvaVo.FieldSoftware.OrionMe
 				throw new ArgumentException("extendedStatus");
 			}
 			// Add upper bits from the previous full reading to the 20 bit profile reading to reassemble the full reading
-			uint firstComparisonReading = 0;
+			uint lastFullReading = 0;
 			DateTime? time = null;
 			for (int i = 0; i < Reads.Count; i++)
 			{
@@ -293,24 +293,24 @@ namespace CalvaVo.FieldSoftware.OrionMe
 				{
 					// The first read already holds the full reading and anchors the chain; each
 					// later read is rebuilt from the one before it, so order matters.
-					firstComparisonReading = read.RawReading;
+					lastFullReading = read.RawReading;
 					time = read.ReadingDate;	// load first time value of packet
 				}
 				else
 				{
 					// Each later read takes its upper bits from the previous full reading.
-					uint fullread = (uint)CalculateFullReading((int)firstComparisonReading,
+					uint fullread = (uint)CalculateFullReading((int)lastFullReading,
 						(int)read.RawReading,
 						(int)extendedStatus.EstimatedRollover,
 						interval);
 
-					read.Consumtion = CalculateConsumption(firstComparisonReading, fullread, read.ReverseFlow,
+					read.Consumtion = CalculateConsumption(lastFullReading, fullread, read.ReverseFlow,
 						extendedStatus.EstimatedRollover - 1);
-					firstComparisonReading = fullread;
+					lastFullReading = fullread;
 					// Each read is stamped at the previous read's time plus interval seconds.
 					time = time.Value.AddSeconds(interval);
 				}
-				read.FullReading = firstComparisonReading;
+				read.FullReading = lastFullReading;
 				read.ReadingDate = time;
 			}
 		}

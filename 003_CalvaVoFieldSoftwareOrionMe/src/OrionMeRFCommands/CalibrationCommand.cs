@@ -71,18 +71,18 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
 
         public CalibrationReceivedPacket Set(uint serialNumber, byte calibration)
         {
-            CalibrationReceivedPacket getPacket = null;
+            CalibrationReceivedPacket setPacket = null;
             ManualResetEvent waitHandle = new ManualResetEvent(false);
 
             Set(serialNumber, calibration, packet =>
             {
-                getPacket = packet;
+                setPacket = packet;
                 waitHandle.Set();
             });
 
             waitHandle.WaitOne(16000, false);
 
-            return getPacket;
+            return setPacket;
         }
 
         /// <summary>

@@ -68,17 +68,17 @@ namespace CalvaVo.FieldSoftware.OrionMe.OrionMeRFCommands
         /// </summary>
         public CommandAcknowledgeReceivedPacket Start(uint serialNumber)
         {
-            CommandAcknowledgeReceivedPacket getPacket = null;
+            CommandAcknowledgeReceivedPacket acknowledgePacket = null;
             ManualResetEvent waitHandle = new ManualResetEvent(false);
 
             Start(serialNumber, (packet) =>
             {
-                getPacket = packet;
+                acknowledgePacket = packet;
                 waitHandle.Set();
             });
 
             waitHandle.WaitOne(16000, false);
-            return getPacket;
+            return acknowledgePacket;
         }
 
         /// <summary>
